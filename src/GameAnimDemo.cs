@@ -117,7 +117,7 @@ public class GameAnimDemo : MonoBehaviour
                 cellArray[cellData.PosX, cellData.PosY] = cell;
                 // Starting RealScreenHeight higher lets PlayStartAnim drop each cell by exactly
                 // that amount back into its slot.
-                UGUIUtility.SetCusParent(cellObj.transform, trans, new Vector3(posX, posY + GameManager.RealScreenHeight), scale);
+                UGUIUtility.SetCusParent(cellObj.transform, trans, new Vector3(posX, posY + DataManager.RealScreenHeight), scale);
             }
         }
     }
@@ -136,7 +136,7 @@ public class GameAnimDemo : MonoBehaviour
                     continue;
                 Cell cell = cellArray[columnIndex, rowIndex];
                 cell.RectTrans
-                    .DOLocalMoveY(cell.RectTrans.localPosition.y - GameManager.RealScreenHeight, TimeConfig.AnimTime)
+                    .DOLocalMoveY(cell.RectTrans.localPosition.y - DataManager.RealScreenHeight, TimeConfig.AnimTime)
                     .SetEase(TimeConfig.AnimEase, TimeConfig.Amplitude, TimeConfig.Period);
 
                 yield return new WaitForSeconds(TimeConfig.ColumnTime);
@@ -211,7 +211,7 @@ public class GameAnimDemo : MonoBehaviour
                     TimeConfig.JumpPower, TimeConfig.JumpCount, TimeConfig.JumpTime).OnComplete(() =>
                     {
                         // The fall target uses the demo root's Y, not the cell's own Y.
-                        cellTrans.DOLocalMoveY(trans.localPosition.y - GameManager.RealScreenHeight, TimeConfig.MoveDownTime);
+                        cellTrans.DOLocalMoveY(trans.localPosition.y - DataManager.RealScreenHeight, TimeConfig.MoveDownTime);
                     });
                 cellTrans.DOLocalRotate(TimeConfig.Rotate, TimeConfig.JumpTime + TimeConfig.MoveDownTime, RotateMode.FastBeyond360);
 

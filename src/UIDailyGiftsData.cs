@@ -2,7 +2,6 @@ using Framework.Tools;
 using SQLite3TableDataTmp;
 using System.Collections.Generic;
 using WordTown.Manager;
-using WordTown.Tools;
 
 /// <summary>
 /// Builds one item per SigninConfig row with Id &gt; 0, pairing row i with collect state i.

@@ -8,7 +8,6 @@ using WordTown.UIController;
 using Framework.Tools;
 using WordTown.Manager;
 using WordTown.ResourcesAPI;
-using WordTown.Tools;
 using WordTown.UI;
 
 /// <summary>

@@ -11,6 +11,7 @@ using WordTown.Manager;
 using WordTown.ResourcesAPI;
 using WordTown.UI;
 using WordTown.UIController;
+using Framework.Tools;
 using ThirdParty.FbAPI;
 
 public class UIShop : UiBase

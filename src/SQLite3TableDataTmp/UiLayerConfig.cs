@@ -1,6 +1,3 @@
-using Cfg;
-using Framework.AssetBundle;
-using Framework.Log;
 using Framework.Reflection.Sync;
 using Framework.Reflection.SQLite3Helper;
 using UnityEngine;

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using WordTown.Core;
+using Framework.Tools;
 
 namespace WordTown.EditorScene
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Framework.Tools;
 using UnityEngine;
 using UnityEngine.UI;
 using ThirdParty.Debug;
@@ -84,6 +85,13 @@ namespace WordTown.EditorScene
             CellArray = new EditorCell[9, 12];
             answerList = new List<string>(15);
             IsEditorMode = true;
+            cellPrefab = ResourcesAPI.ResourcesManager.Instance.Load<GameObject>("Editor/EditorCell");
+        }
+
+        private void Start()
+        {
+            MonoSingleton<GameManager>.Instance.StartGame();
+            InitMap(DataManager.Player.Level.Exhibition, DataManager.Player.Level.GetMapCell(), null);
         }
 
 

@@ -96,7 +96,7 @@ namespace WordTown.Manager
             action = (object InOldValue, object InCurValue) =>
             {
 
-                FindObjectOfType<UiGame>().SetExtraActive(true);
+                UnityEngine.Object.FindObjectOfType<UiGame>().SetExtraActive(true);
                 DataManager.Player.UnRegisterPropertyChanged("ExtraWordCount", action);
                 var ui = (UiGuideCommon)MonoSingleton<UiController>.Instance.OpenUI("GuideCommon");
                 ui.Init(20033, -1, null);

@@ -57,7 +57,7 @@ namespace WordTown.UI
 
                 // Advances to the next reward id, then reloads its config so the panel shows the
                 // next tier.
-                DataManager.Player.OnSyncOne(DataManager.Player.SyncType.NextExtra, DataManager.Player.ExtraRewardId + 1);
+                DataManager.Player.OnSyncOne(2, DataManager.Player.ExtraRewardId + 1);
                 uiGame.ExtraWordCfg = Singleton<DataManager>.Instance.SelectConfigById<ExtraWordConfig>(DataManager.Player.ExtraRewardId);
             goldNumText.text = uiGame.ExtraWordCfg.Gold.ToString();
                 // Both operands are integer fields, so the division truncates. For example, 7 of

@@ -310,7 +310,7 @@ namespace WordTown.UI
             startTrans.DOScale(Vector3.one, 0.7f).SetEase(Ease.OutBack);
             new TimerTrigger(1.2f, () =>
             {
-                startTrans.DOLocalMoveY(-GameManager.RealScreenHeight, 0.6f)
+                startTrans.DOLocalMoveY(-DataManager.RealScreenHeight, 0.6f)
                     .OnComplete(() =>
                     {
                         // Position and scale are put back to zero so the next PlayStartAnim can

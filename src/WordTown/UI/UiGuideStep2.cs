@@ -32,9 +32,9 @@ namespace WordTown.UI
         protected override void OnWillOpenUI()
         {
             var shadowRect = trans.Find("Shadow").GetComponent<RectTransform>();
-            shadowRect.sizeDelta = new Vector2(GameManager.RealScreenWidth, GameManager.RealScreenHeight);
-            shadowRect.offsetMin = new Vector2(-GameManager.RealScreenWidth, 0);
-            shadowRect.offsetMax = new Vector2(0, GameManager.RealScreenHeight);
+            shadowRect.sizeDelta = new Vector2(DataManager.RealScreenWidth, DataManager.RealScreenHeight);
+            shadowRect.offsetMin = new Vector2(-DataManager.RealScreenWidth, 0);
+            shadowRect.offsetMax = new Vector2(0, DataManager.RealScreenHeight);
         }
 
         protected override void OnUiOpened()

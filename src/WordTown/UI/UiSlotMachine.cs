@@ -98,7 +98,7 @@ namespace WordTown.UI
                 // This prop id is paid out as flying gold rather than as a prop.
                 if (slotArrayCfg[rewardIndex].PropId == 10010)
                 {
-                    UiController.Instance.FlyGold(rewardPropGameObj.transform.localPosition, slotArrayCfg[rewardIndex].PropNum, isAppend: true);
+                    UiController.Instance.FlyGold(rewardPropGameObj.transform.localPosition, slotArrayCfg[rewardIndex].PropNum, InIsLocalPos: true);
                 }
                 else
                 {
@@ -106,7 +106,7 @@ namespace WordTown.UI
                 }
                 rewardGameObj.SetActive(value: false);
                 UnityEngine.Object.DestroyImmediate(rewardPropGameObj);
-                UiController.Instance.CloseUI("SlotMachine", isAfterDestory: true);
+                UiController.Instance.CloseUI("SlotMachine", InCyclic: true);
             };
             recGameObj = trans.Find("Receive").gameObject;
             recGameObj.GetComponent<Button>().onClick.AddListener(delegate
@@ -129,7 +129,7 @@ namespace WordTown.UI
                 }
                 else
                 {
-                    UiController.Instance.CloseUI("SlotMachine", isAfterDestory: true);
+                    UiController.Instance.CloseUI("SlotMachine", InCyclic: true);
                 }
             });
             rewardGameObj = trans.Find("Reward").gameObject;
@@ -254,8 +254,8 @@ namespace WordTown.UI
         {
             // The transparent shadow blocks input for the whole spin and is cleared only at the
             // end.
-            UiController.Instance.SetTransparentShadowActive(isActive: true);
-            if (Singleton<DataManager>.Instance.GetBool("IsFirstPlay", defValue: true))
+            UiController.Instance.SetTransparentShadowActive(InActive: true);
+            if (Singleton<DataManager>.Instance.GetBool("IsFirstPlay", InDefaultValue: true))
             {
                 BQAnalyReport.PutUserGuide(12);
             }
@@ -305,7 +305,7 @@ namespace WordTown.UI
             isRewardReceived = false;
             isRewardWaitReceived = true;
             rewardGameObj.SetActive(value: true);
-            UiController.Instance.SetTransparentShadowActive(isActive: false);
+            UiController.Instance.SetTransparentShadowActive(InActive: false);
         }
 
         protected override void OnUiClosed()

@@ -16,6 +16,19 @@ namespace WordTown.UIController
     public class UiController : MonoSingleton<UiController>
     {
         /// <summary>
+        /// UI names the code opens, equal to UiLayerConfig's Name.
+        /// </summary>
+        public static class CommonUiName
+        {
+            public const string ExtraWord = "ExtraWord";
+            public const string GameReward = "GameReward";
+            public const string OutOfWord = "OutOfWord";
+            public const string SlotMachine = "SlotMachine";
+            public const string SwapGuide = "SwapGuide";
+            public const string GuideStep3 = "GuideStep3";
+        }
+
+        /// <summary>
         /// UI 层数.
         /// </summary>
         private const int LAYER_COUNT_I = 3;

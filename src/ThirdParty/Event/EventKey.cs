@@ -1,0 +1,10 @@
+namespace ThirdParty.Event
+{
+    /// <summary>
+    /// Game events.
+    /// </summary>
+    public enum EventKey
+    {
+        LevelSuccess
+    }
+}

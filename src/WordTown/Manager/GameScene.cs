@@ -1,0 +1,9 @@
+namespace WordTown.Manager
+{
+    public enum GameScene
+    {
+        Launch,
+        Map,
+        Game,
+    }
+}
