@@ -185,9 +185,9 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) => Move(target, duration, () => target.localPosition, v => target.localPosition = v, v => endValue);
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) => Move(target, duration, () => target.localPosition, v => target.localPosition = v, v => new Vector3(endValue, v.y, v.z));
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false) => Move(target, duration, () => target.localPosition, v => target.localPosition = new Vector3(v.x, target.localPosition.y, target.localPosition.z), v => new Vector3(endValue, v.y, v.z));
 
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) => Move(target, duration, () => target.localPosition, v => target.localPosition = v, v => new Vector3(v.x, endValue, v.z));
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false) => Move(target, duration, () => target.localPosition, v => target.localPosition = new Vector3(target.localPosition.x, v.y, target.localPosition.z), v => new Vector3(v.x, endValue, v.z));
 
         /// <summary>Turns the local Euler angles to endValue; both modes go the literal way.</summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) => Move(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, v => endValue);

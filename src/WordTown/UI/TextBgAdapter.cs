@@ -9,12 +9,12 @@ namespace WordTown.UI
     public class TextBgAdapter : MonoBehaviour
     {
         /// <summary>
-        /// Shows InWord and returns the card's width: 30 a letter plus 20 (null after a shuffle: 20).
+        /// Shows InWord and returns the card's width: 30 a letter plus 20.
         /// </summary>
         public int Init(string InWord)
         {
             transform.Find("Text").GetComponent<Text>().text = InWord;
-            int width = (null == InWord ? 0 : InWord.Length) * 30 + 20;
+            int width = InWord.Length * 30 + 20;
             var rectTrans = GetComponent<RectTransform>();
             rectTrans.sizeDelta = new Vector2(width, rectTrans.sizeDelta.y);
             return width;

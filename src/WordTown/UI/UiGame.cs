@@ -542,6 +542,7 @@ namespace WordTown.UI
 
         public void OnAnswerFind(string InAnswer)
         {
+            if (null == InAnswer) return;
             var textBg = Instantiate(answerPrefab);
             // Each answer card adds its width plus 12 of spacing, and the running total chooses
             // the row.
@@ -611,12 +612,12 @@ namespace WordTown.UI
             if (1 - extraImg.fillAmount < float.Epsilon)
             {
                 extraAnim.SetTrigger("full");
-                // The 2.67 second delay lets the "full" animation play before the next reward id
-                // is synced, coins fly and the bar is redrawn under the new config.
+                // The 2.67 second delay lets the "full" animation play before the filled tier's coins
+                // fly, the next reward id is synced and the bar is redrawn under the new config.
                 new TimerTrigger(2.67f, () =>
                 {
-                    DataManager.Player.OnSyncOne(2, ExtraWordCfg.Id + 1);
                     MonoSingleton<UiController>.Instance.FlyGold(extraImg.transform.position, ExtraWordCfg.Gold, false);
+                    DataManager.Player.OnSyncOne(2, ExtraWordCfg.Id + 1);
                     FbManager.Instance.LogAppEvent("extra_wait_gain_time");
                     UpdateExtraWordImg();
                 }, this).Run();
