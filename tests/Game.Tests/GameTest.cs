@@ -76,6 +76,10 @@ namespace Game.Tests
                 DataManager.Instance.CloseDb();
             }
             Console.SetOut(oldOut);
+            if (Directory.Exists(SaveDir))
+            {
+                Directory.Delete(SaveDir, true);
+            }
             Assert.DoesNotContain("[Exception]", Log);
         }
     }
