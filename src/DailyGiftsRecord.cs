@@ -21,6 +21,7 @@ public class DailyGiftsRecord : Singleton<DailyGiftsRecord>
 
     public DailyGiftsRecord()
     {
+        todayIndex = GetTodayIndex();
         string infosStr = Singleton<DataManager>.Instance.GetString(DAILY_GIFTS_INFO_KEY, string.Empty);
 
         if (string.IsNullOrEmpty(infosStr))
@@ -29,8 +30,7 @@ public class DailyGiftsRecord : Singleton<DailyGiftsRecord>
         }
 
         string[] infos = infosStr.Split(DAILY_GIFTS_INFO_SEPARATOR);
-        // Needs a date plus at least one index; otherwise nothing is loaded and todayIndex stays
-        // 0.
+        // Needs a date plus at least one index; otherwise nothing is loaded.
         if (infos.Length < 2)
         {
             return;
@@ -45,9 +45,6 @@ public class DailyGiftsRecord : Singleton<DailyGiftsRecord>
             return;
         }
 
-        // Today's index is only computed once a valid saved record exists; a first-time player
-        // stays at index 0.
-        todayIndex = GetTodayIndex();
         // The last saved index is used as the cycle position. For example, a last index of 20 with
         // 8 days elapsed reaches 28, so the saved claims are dropped.
         int loopCount = CommonMethod.TryParseInt(infos[infos.Length - 1]);

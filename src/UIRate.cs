@@ -68,8 +68,7 @@ public class UIRate : UiBase
 
     public void CloseUIRate()
     {
-        // This reports the star count, not the chosen rating.
-        FbManager.Instance.Rated(starsLight.Length);
+        FbManager.Instance.Rated(mRate);
         MonoSingleton<UiController>.Instance.CloseUI("Rate", true);
     }
 

@@ -95,6 +95,15 @@ namespace Examples
                         EngineHost.Frame(FRAME_F);
                     }
                     return true;
+                case "drag" when count == 4 && float.TryParse(InArgs[2], NumberStyles.Float, CultureInfo.InvariantCulture, out var dx)
+                    && float.TryParse(InArgs[3], NumberStyles.Float, CultureInfo.InvariantCulture, out var dy):
+                    var dragged = Find(InArgs[1]);
+                    if (null != dragged)
+                    {
+                        EngineHost.Drag(dragged, new Vector2(dx, dy));
+                        EngineHost.Frame(FRAME_F);
+                    }
+                    return true;
                 case "call" when count > 2 && InArgs[2].Contains('.'):
                     Call(InArgs[1], InArgs[2], InArgs.Skip(3).ToArray());
                     return true;
@@ -150,9 +159,16 @@ namespace Examples
                 return;
             }
             var types = method.GetParameters().Select(p => p.ParameterType).ToArray();
-            method.Invoke(component, InValues.Select((v, i) => types[i].IsEnum
-                ? Enum.Parse(types[i], v)
-                : Convert.ChangeType(v, types[i], CultureInfo.InvariantCulture)).ToArray());
+            try
+            {
+                method.Invoke(component, InValues.Select((v, i) => types[i].IsEnum
+                    ? Enum.Parse(types[i], v)
+                    : Convert.ChangeType(v, types[i], CultureInfo.InvariantCulture)).ToArray());
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + InMethod + ": " + (e.InnerException ?? e).Message);
+            }
         }
 
         private static GameObject Find(string InPath)

@@ -1,4 +1,5 @@
-// Stand-in for Unity's WWW and WWWForm (not the real engine): files are read, http(s) is really requested.
+// Stand-in for Unity's WWW and WWWForm (not the real engine): files are read, the game's .example servers answer from
+// GameServers, other http(s) is really requested.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,8 +14,6 @@ namespace UnityEngine
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value));
-
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
     public class WWW : IDisposable
@@ -26,13 +25,20 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>A path or file:// URL is read at once; http(s) is sent (a POST of the form's fields when there is a form).</summary>
+        /// <summary>A path or file:// URL is read at once, as is a .example host's answer; other http(s) is sent (a POST of the form's fields when there is a form).</summary>
         public WWW(string url, WWWForm form)
         {
             this.url = url;
             if (url.StartsWith("http://") || url.StartsWith("https://"))
             {
-                request = Send(form);
+                if (GameServers.Serves(url))
+                {
+                    bytes = GameServers.Answer(url, form);
+                }
+                else
+                {
+                    request = Send(form);
+                }
                 return;
             }
             string path = url.StartsWith("file://") ? url.Substring(7) : url;

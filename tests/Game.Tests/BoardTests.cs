@@ -55,11 +55,11 @@ namespace Game.Tests
         protected string Swipe(int InX0, int InY0, int InX1, int InY1) => "swipe " + PathOf(At(InX0, InY0)) + " " + PathOf(At(InX1, InY1));
 
         /// <summary>Swipes the next answer the board finds, then waits for the erased cells to go.</summary>
-        protected void SolveNext()
+        protected void SolveNext(string InWait = "wait 1")
         {
             var a = Board.NextAnswer;
             int n = a.Answer.Length - 1, o = (int)a.Orientation;
-            Run(Swipe(a.PosX, a.PosY, a.PosX + (o == 0 ? n : o == 2 ? -n : 0), a.PosY + (o == 1 ? n : o == 3 ? -n : 0)), "wait 1");
+            Run(Swipe(a.PosX, a.PosY, a.PosX + (o == 0 ? n : o == 2 ? -n : 0), a.PosY + (o == 1 ? n : o == 3 ? -n : 0)), InWait);
         }
 
         /// <summary>Goes to level n (guides passed) as a chosen level starts.</summary>
@@ -169,17 +169,57 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void OutOfWordsOpensThePanelWhoseRestartRebuildsTheLevel()
+        public void WinningTheLastLevelReplaysItAndASavePastTheTableOpensOnIt()
         {
             StartGame();
-            Build("A,P,P,L,E,PE,AR");
-            Run(Swipe(0, 0, 4, 0), "wait 1");
+            Play(8);
+            for (int i = 4; i > 0; i--)
+            {
+                SolveNext();
+            }
+            Run("wait 2");
+            Assert.Equal((40008, "8", 17), (Player.CurrentLevel, Text(Ui + "Level/Dynamic"), Cells.Length));
+            EngineHost.Reset();
+            DataManager.Instance.CloseDb();
+            StartGame();
+            Assert.Equal(("8", 17), (Text(Ui + "Level/Dynamic"), Cells.Length));
+        }
+
+        [Fact]
+        public void ThePauseAfterAWinOpensNoPanelAndTakesNoProp()
+        {
+            StartGame();
+            Play(2);
+            Player.AddProp(10002, 1);
+            Player.AddProp(10003, 1);
+            SolveNext();
+            SolveNext();
+            Run("tap UiController/MainUI/Setting", "wait 1");
+            SolveNext("wait 0.5");
+            Run("call UiController/MiddleLayer/UISet(Clone) UISet.OnCloseBtnClicked", "tap " + Ui + "Prop/10002", "tap " + Ui + "Prop/10003", "wait 2");
+            Assert.False(IsOpen("Bottom", "UiOutOfWord"));
+            Assert.Equal((1, 1), (Player.GetPropCount(10002), Player.GetPropCount(10003)));
+            Assert.Equal(("3", "GOLDREDEULB"), (Text(Ui + "Level/Dynamic"), string.Concat(Cells.Select(c => c.Character))));
+        }
+
+        [Fact]
+        public void FindingWordsInAWrongOrderRunsOutOfWordsAndRestartRebuildsTheLevel()
+        {
+            StartGame();
+            Play(5);
+            Run(Swipe(1, 0, 1, 2), "wait 1");
+            Run(Swipe(2, 0, 2, 2), "wait 1");
             Assert.Null(Board.NextAnswer);
             Assert.True(IsOpen("Bottom", "UiOutOfWord"));
             Run("tap UiController/BottomLayer/UiOutOfWord(Clone)/Restart", "wait 2");
             Assert.False(IsOpen("Bottom", "UiOutOfWord"));
-            Assert.Equal("APPLEPEAR", string.Concat(Cells.Select(c => c.Character)));
-            Assert.Equal("APPLE", Board.NextAnswer.Answer);
+            Assert.Equal("WAVSEEELECODA", string.Concat(Cells.Select(c => c.Character)));
+            for (int i = 4; i > 0; i--)
+            {
+                SolveNext();
+            }
+            Run("wait 2");
+            Assert.Equal("6", Text(Ui + "Level/Dynamic"));
         }
 
         [Fact]

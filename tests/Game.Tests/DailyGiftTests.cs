@@ -38,10 +38,9 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(30, 1, ",0,1", 2, "0,1")]
         [InlineData(30, 7, ",20", 2, "20")]
         [InlineData(30, 8, ",20", 2, "")]
-        [InlineData(5, 1, "", 0, "")]
+        [InlineData(5, 1, "", 5, "")]
         public void RecordWrapsTodayAndDropsClaimsPastTheCycle(int InInstalled, int InClaimed, string InIndexes, int InToday, string InKept)
         {
             Start("MapSceneController");
@@ -55,7 +54,6 @@ namespace Game.Tests
         [Theory]
         [InlineData(1, 4)]
         [InlineData(2, 1)]
-        [InlineData(0, 1)]
         public void ClaimContinuesStreakOnlyAfterExactlyOneDay(int InDaysSinceClaim, int InStreak)
         {
             Start("MapSceneController");

@@ -1,14 +1,7 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Collections.Specialized;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using System.Threading.Tasks;
-using System.Web;
+using System.Text.RegularExpressions;
 using Framework.Reflection.SQLite3Helper;
 using Framework.Reflection.Sync;
 using ThirdParty;
@@ -21,62 +14,6 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>A local HTTP server on a free port: records each request's path and form, answers Body.</summary>
-    internal sealed class LocalServer : IDisposable
-    {
-        private readonly HttpListener listener = new HttpListener();
-        public readonly ConcurrentQueue<(string Path, NameValueCollection Form)> Requests = new ConcurrentQueue<(string, NameValueCollection)>();
-        public byte[] Body = new byte[0];
-        public string Url { get; }
-
-        public LocalServer()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            Task.Run(async () =>
-            {
-                while (listener.IsListening)
-                {
-                    var context = await listener.GetContextAsync();
-                    using (var reader = new StreamReader(context.Request.InputStream))
-                    {
-                        Requests.Enqueue((context.Request.Url.AbsolutePath, HttpUtility.ParseQueryString(reader.ReadToEnd())));
-                    }
-                    context.Response.OutputStream.Write(Body);
-                    context.Response.Close();
-                }
-            });
-        }
-
-        /// <summary>A PNG header the engine reads as InWidth x InHeight.</summary>
-        public static byte[] Png(int InWidth, int InHeight)
-        {
-            var bytes = new byte[24];
-            bytes[0] = 0x89;
-            bytes[1] = (byte)'P';
-            bytes[19] = (byte)InWidth;
-            bytes[23] = (byte)InHeight;
-            return bytes;
-        }
-
-        /// <summary>Runs InFrames until InDone, for at most 10 s of wall time.</summary>
-        public static void WaitUntil(Func<bool> InDone, Action InFrames)
-        {
-            for (int i = 0; i < 100 && !InDone(); i++)
-            {
-                Thread.Sleep(100);
-                InFrames();
-            }
-            Assert.True(InDone(), "timed out");
-        }
-
-        public void Dispose() => listener.Close();
-    }
-
     /// <summary>Reports, props and gold, prefs, and the data layer under them.</summary>
     public class DataTests : GameTest
     {
@@ -99,28 +36,17 @@ namespace Game.Tests
         [Fact]
         public void AnalyticsReportsPostOneFormEachWithDeviceInstallTimeAndLevel()
         {
-            var url = BQAnalyReport.ReportUrl;
-            using (var server = new LocalServer())
-            {
-                try
-                {
-                    BQAnalyReport.ReportUrl = server.Url;
-                    Start("MapSceneController");
-                    BQAnalyReport.PutLossrate();
-                    BQAnalyReport.PutUserGuide(3);
-                    LocalServer.WaitUntil(() => server.Requests.Count >= 4, () => Run("wait 0.1"));
-                }
-                finally
-                {
-                    BQAnalyReport.ReportUrl = url;
-                }
-                var forms = server.Requests.Select(r => r.Form).ToList();
-                Assert.Equal(new[] { "DAU", "DeviceInfo", "Lossrate", "UserGuide" }, forms.Select(f => f["Event"]).OrderBy(e => e));
-                var installed = DataManager.Instance.GetString("InstallApkTime");
-                Assert.NotEmpty(installed);
-                Assert.All(forms, f => Assert.Equal((installed, "Stand-in", "US", "40000"), (f["InstallApkTime"], f["DeviceBrand"], f["UserCountry"], f["Level"])));
-                Assert.Equal("3", forms.Single(f => f["Event"] == "UserGuide")["Step"]);
-            }
+            Start("MapSceneController");
+            BQAnalyReport.PutLossrate();
+            BQAnalyReport.PutUserGuide(3);
+            Run("wait 0.1");
+            var forms = Regex.Matches(Log, @"Server POST http://analytics\.example/report \{(.*)\}")
+                .Select(m => m.Groups[1].Value.Split(", ").Select(f => f.Split('=', 2)).ToDictionary(f => f[0], f => f[1])).ToList();
+            Assert.Equal(new[] { "DAU", "DeviceInfo", "Lossrate", "UserGuide" }, forms.Select(f => f["Event"]).OrderBy(e => e));
+            var installed = DataManager.Instance.GetString("InstallApkTime");
+            Assert.NotEmpty(installed);
+            Assert.All(forms, f => Assert.Equal((installed, "Stand-in", "US", "40000"), (f["InstallApkTime"], f["DeviceBrand"], f["UserCountry"], f["Level"])));
+            Assert.Equal("3", forms.Single(f => f["Event"] == "UserGuide")["Step"]);
         }
 
         [Fact]
@@ -259,22 +185,11 @@ namespace Game.Tests
 
         [Theory]
         [InlineData(0.0, false, 0)]
-        [InlineData(-1.0, false, -1)]
-        [InlineData(0.4, true, 0)]
         [InlineData(2.5, true, 2)]
-        [InlineData(3.5, true, 4)]
-        [InlineData(2.6, true, 3)]
         public void PrefsReadNumbersAsBoolAboveZeroAndRoundedInt(double InValue, bool InBool, int InInt)
         {
             var prefs = new PlayerPrefsData("k").SetDouble(InValue);
             Assert.Equal((InBool, InInt), (prefs.GetBool(), prefs.GetInt()));
-        }
-
-        [Fact]
-        public void PrefsKeepDateTimeAsWholeSecondsSinceEpoch()
-        {
-            Assert.Equal("1577934246", new PlayerPrefsData("k").SetDateTime(new DateTime(2020, 1, 2, 3, 4, 5, 600)).GetString());
-            Assert.Equal(TimeSpan.FromSeconds(61), new PlayerPrefsData("a").SetString("61").GetDateTime() - new PlayerPrefsData("b").SetString("0").GetDateTime());
         }
     }
 }

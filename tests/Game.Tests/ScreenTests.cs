@@ -70,6 +70,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SlotMachineRewardsFollowTheConfiguredWeights()
+        {
+            StartGame(5);
+            var expected = new[] { ("+1Hint", 60), ("+1Shuffle", 60), ("+1Slot Machine", 20), ("+50Gold", 40), ("+100Gold", 20) };
+            var won = expected.ToDictionary(e => e.Item1, e => 0);
+            for (int i = 0; i < 200; i++)
+            {
+                Run("tap GameSceneController/GameUI/UiGame/Prop/10001", "wait 0.6", "tap " + Slot + "/Buy/Free", "wait 0.3");
+                won[Regex.Replace(Get<Text>(Slot + "/Reward").text, "<[^>]*>", "")]++;
+                UiController.Instance.CloseUI("SlotMachine");
+                Run("wait 0.6");
+            }
+            // 200 spins of the first band's 30/30/10/20/10: each count within four standard deviations.
+            Assert.All(expected, e => Assert.InRange(won[e.Item1], e.Item2 - 28, e.Item2 + 28));
+        }
+
+        [Fact]
         public void BuySlotMachineDialogDebitsOrWatchesAdBeforeOpeningSlotMachine()
         {
             StartGame(5);
@@ -122,7 +139,9 @@ namespace Game.Tests
         {
             StartGame(3);
             Assert.False(Find("GameSceneController/GameUI/UiGame/Prop/10003").activeSelf);
-            Run("wait 1", "tap UiController/BottomLayer/UiGuideStep3(Clone)/Background/Free", "wait 1");
+            Run("wait 1");
+            Assert.False(Get<Canvas>("UiController/ShadowLayer").enabled);
+            Run("tap UiController/BottomLayer/UiGuideStep3(Clone)/Background/Free", "wait 1");
             Assert.True(Find("GameSceneController/GameUI/UiGame/Prop/10003").activeSelf);
             Assert.False(IsOpen("UiController/BottomLayer/UiGuideStep3(Clone)"));
             StartGame(4);
@@ -195,12 +214,14 @@ namespace Game.Tests
             Assert.True(Find(rate + "/gotoStorePanel").activeSelf);
             Assert.DoesNotContain("startActivity", Log);
             Run($"call {rate} UIRate.OnClickGotoRateButton", "wait 1");
-            Assert.Contains("OpenURL http://play.google.com/store/apps/details?id=com.welrifen.wordpopy", Log);
+            Assert.Contains("OpenURL http://play.google.com/store/apps/details?id=", Log);
+            Assert.Contains("Facebook Rated 4", Log);
             Assert.True(MonoSingleton<ADManager>.Instance.ignoreAdOnce);
             Assert.False(IsOpen(rate));
             Run($"call {Set} UISet.OnClickRate", "wait 1", $"call {rate} UIRate.OnClickRateStar 2", $"call {rate} UIRate.OnClickRateButton", "wait 1");
             Assert.False(Find(rate.Replace("TopLayer", "TopLayer/PoolRoot") + "/gotoStorePanel").activeSelf);
             Assert.Contains("startActivity", Log);
+            Assert.Contains("Facebook Rated 3", Log);
             Assert.False(IsOpen(rate));
         }
 

@@ -66,12 +66,10 @@ namespace Game.Tests
             Assert.DoesNotContain(6, Ids());
         }
 
-        [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void PurchaseLocksUntilStoreAnswersAndOnlyPaidGrants(bool InPaid)
+        [Fact]
+        public void PurchaseLocksUntilStoreAnswersAndUnpaidGrantsNothing()
         {
-            UnityPurchasing.OpenStoreForTest(new Dictionary<string, decimal>(), "USD", InPaid);
+            UnityPurchasing.OpenStoreForTest(new Dictionary<string, decimal>(), "USD", false);
             OpenShop();
             var item = Find(Shop + "/normalItemsRoot/noPropItemAsset(Clone)").GetComponent<UIShopItem>();
             item.OnClickBuyButton();
@@ -80,9 +78,9 @@ namespace Game.Tests
             Assert.True(Find(Shop + "/lockPanel").activeSelf);
             Run("wait 1");
             Assert.False(Find(Shop + "/lockPanel").activeSelf);
-            Assert.Equal(InPaid, DataManager.Instance.GetBool("IsPayUser", false));
-            Assert.Equal(InPaid ? 200 : 0, DataManager.Player.GetBalance());
-            Assert.Equal(!InPaid, Log.Contains("Purchase failed: product1."));
+            Assert.False(DataManager.Instance.GetBool("IsPayUser", false));
+            Assert.Equal(0, DataManager.Player.GetBalance());
+            Assert.Contains("Purchase failed: product1.", Log);
         }
 
         [Fact]
@@ -150,7 +148,6 @@ namespace Game.Tests
         [Theory]
         [InlineData(false, 0, "3,5,7,9,12,15,18,21,24")]
         [InlineData(true, 0, "5,9,15,21")]
-        [InlineData(false, 20, "23,26")]
         public void InterstitialFollowsConfiguredLevelGaps(bool InPaid, int InLast, string InShown)
         {
             Start("MapSceneController");

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DG.Tweening;
 using ThirdParty.ExtraTools;
 using UnityEngine;
@@ -101,27 +100,22 @@ namespace Game.Tests
             }
             var img = Get<Image>("MapSceneController/Background");
             Assert.Equal(4, img.sprite.texture.width);
-            File.WriteAllBytes(Path.Combine(cache, "c.png"), LocalServer.Png(7, 5));
+            var c = new Texture2D(7, 5).EncodeToPNG();
+            File.WriteAllBytes(Path.Combine(cache, "c.png"), c);
             NetImage.Instance.LoadLocalImg(img, "c.png", Vector3.one * 2, false);
             Assert.Equal((7, 5, 2f), (img.sprite.texture.width, img.sprite.texture.height, img.transform.localScale.x));
-            NetImage.Instance.LoadLocalImg(img, "nope.png", Vector3.one, true);
-            var shown = img.sprite;
-            Assert.Equal(File.ReadAllBytes(Path.Combine(assets, "icon1.png")), shown.texture.EncodeToPNG());
-            LocalServer.WaitUntil(() => Log.Contains("Download image error"), () => Run("wait 0.1"));
-            Assert.Contains("cdn.example/ChapterBg/nope.png", Log);
-            Assert.Same(shown, img.sprite);
-            Assert.False(File.Exists(Path.Combine(cache, "nope.png")));
-            using (var server = new LocalServer { Body = LocalServer.Png(9, 9) })
-            {
-                typeof(NetImage).GetField("netImgPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(NetImage.Instance, server.Url);
-                File.Delete(Path.Combine(cache, "icon1.png"));
-                NetImage.Instance.DownloadFromStreamingAssets("icon1.png");
-                NetImage.Instance.DownloadFromNet("n.png", "c.png");
-                LocalServer.WaitUntil(() => File.Exists(Path.Combine(cache, "n.png")), () => Run("wait 0.1"));
-                Assert.Equal(LocalServer.Png(9, 9), File.ReadAllBytes(Path.Combine(cache, "n.png")));
-                Assert.Equal(new[] { "/n.png" }, server.Requests.Select(q => q.Path));
-            }
+            NetImage.Instance.LoadLocalImg(img, "bg2.jpg", Vector3.one, true);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(assets, "icon1.png")), img.sprite.texture.EncodeToPNG());
+            Run("wait 0.1");
+            Assert.Equal(File.ReadAllBytes(Path.Combine(cache, "bg2.jpg")), img.sprite.texture.EncodeToPNG());
+            File.Delete(Path.Combine(cache, "icon1.png"));
+            NetImage.Instance.DownloadFromStreamingAssets("icon1.png");
+            NetImage.Instance.DownloadFromNet("n.png", "c.png");
+            Run("wait 0.1");
+            Assert.True(File.Exists(Path.Combine(cache, "n.png")));
+            Assert.Equal(c, File.ReadAllBytes(Path.Combine(cache, "c.png")));
             Assert.Equal(File.ReadAllBytes(Path.Combine(assets, "icon1.png")), File.ReadAllBytes(Path.Combine(cache, "icon1.png")));
+            Assert.DoesNotContain("Download image error", Log);
         }
     }
 }

@@ -44,6 +44,7 @@ namespace WordTown.Core
 
         /// <summary>
         /// The first answer findable on the board (columns left to right, rows bottom to top), or null.
+        /// A solved board keeps its last answer, so it is never out of words.
         /// </summary>
         public WordAnswer NextAnswer { get; private set; }
 
@@ -401,13 +402,13 @@ namespace WordTown.Core
             {
                 onAnswerEliminated(InWord);
             }
-            NextAnswer = FindAnswer(answerList);
             if (answerList.Count == 0)
             {
                 LevelSucceed();
             }
             else
             {
+                NextAnswer = FindAnswer(answerList);
                 CheckOutOfWord();
             }
         }
@@ -457,6 +458,7 @@ namespace WordTown.Core
         private void LevelSucceed()
         {
             uiGame.GameSucceed();
+            uiGame.SetPropEnabled(false, 10001, 10002, 10003);
             DataManager.Instance.UpdateRewardGold(Data.LevelId, 0);
             DataManager.Player.CurrentLevelFinished();
             EventDispatcher<int>.Instance.DispatchEvent(EventKey.LevelSuccess, Data.LevelId - 40000 + 1);
@@ -580,9 +582,11 @@ namespace WordTown.Core
             BuildMap(map);
             IsShufflePlaying = false;
             CheckOutOfWord();
-            if (null != onAnswerEliminated)
+            // Only the hint state and the guide follow a shuffle; no answer card is added.
+            var onShuffled = onAnswerEliminated - uiGame.OnAnswerFind;
+            if (null != onShuffled)
             {
-                onAnswerEliminated(null);
+                onShuffled(null);
             }
         }
         #endregion

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.IO;
 using Framework.Tools;
+using SQLite3TableDataTmp;
 using ThirdParty.ExtraTools;
 using UnityEngine;
 using UnityEngine.UI;
@@ -65,6 +66,7 @@ namespace WordTown.SceneController
         /// </summary>
         private void StartLevel()
         {
+            ClampLevel();
             Data = DataManager.Player.Level;
             DataManager.Player.CurrentLevelBegin();
             var level = Data.LevelId - 40000 + 1;
@@ -76,6 +78,7 @@ namespace WordTown.SceneController
             uiGame.PlayStartAnim();
             uiGame.ShowTheme();
             uiGame.SetExtraActive(!DataManager.Instance.GetBool("GuideExtra", true));
+            uiGame.SetPropEnabled(true, 10001, 10002, 10003);
             StartCoroutine(ShowBackground(transform.Find("Background").GetComponent<Image>(), Data.ChapterCfg.AtlasPath));
 
             if (level == 1 && PopGuide(1))
@@ -109,6 +112,18 @@ namespace WordTown.SceneController
                         ((UiGuideStep4)MonoSingleton<UiController>.Instance.OpenUI("GuideStep4")).Init(uiGame, controller);
                         break;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Past the last configured level the player replays the last one.
+        /// </summary>
+        internal static void ClampLevel()
+        {
+            var player = DataManager.Player;
+            while (null == DataManager.Instance.SelectConfigById<LevelConfig>(player.PlayLevel, false))
+            {
+                player.PlayLevel--;
             }
         }
 

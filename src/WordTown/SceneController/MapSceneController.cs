@@ -15,6 +15,7 @@ namespace WordTown.SceneController
             var gameMgr = MonoSingleton<GameManager>.Instance;
             gameMgr.StartGame();
             gameMgr.SetCurScene(GameScene.Map, gameObject);
+            GameSceneController.ClampLevel();
             StartCoroutine(GameSceneController.ShowBackground(transform.Find("Background").GetComponent<Image>(),
                 DataManager.Player.Level.ChapterCfg.AtlasPath));
         }

@@ -542,7 +542,6 @@ namespace WordTown.UI
 
         public void OnAnswerFind(string InAnswer)
         {
-            if (null == InAnswer) return;
             var textBg = Instantiate(answerPrefab);
             // Each answer card adds its width plus 12 of spacing, and the running total chooses
             // the row.
@@ -676,6 +675,7 @@ namespace WordTown.UI
             {
                 UiGuideStep3 ui = (UiGuideStep3) MonoSingleton<UiController>.Instance.OpenUI(UiController.CommonUiName.GuideStep3);
                 ui.Init(this, controller);
+                MonoSingleton<UiController>.Instance.SetTransparentShadowActive(false);
             }, null).Run();
         }
 

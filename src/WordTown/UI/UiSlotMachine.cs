@@ -160,9 +160,8 @@ namespace WordTown.UI
             });
             rewardItemCount = slotArrayCfg.Length;
             int num2 = 0;
-            // Roll in 1..100 against cumulative Probability; rewardIndex ends as the last row
-            // whose running total is still <= the roll, e.g. weights 30,30,40 with roll 65 give
-            // index 1. If the roll is below the first total, rewardIndex keeps its previous value.
+            // Roll in 1..100 against cumulative Probability; rewardIndex is the row whose share of
+            // the running total holds the roll, e.g. weights 30,30,40 with roll 65 give index 2.
             int num3 = UnityEngine.Random.Range(1, 101);
             Dictionary<int, Transform> dictionary = new Dictionary<int, Transform>(rewardItemCount);
             for (int i = 0; i < rewardItemCount; i++)
@@ -181,7 +180,7 @@ namespace WordTown.UI
                     dictionary.Add(slotArrayCfg[i].PropId, transform);
                 }
                 num2 += slotArrayCfg[i].Probability;
-                if (num3 >= num2)
+                if (num3 <= num2 && num3 > num2 - slotArrayCfg[i].Probability)
                 {
                     rewardIndex = i;
                 }
