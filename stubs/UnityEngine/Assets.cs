@@ -21,8 +21,6 @@ namespace UnityEngine
 
         internal static void Clear() => cache.Clear();
 
-        public static Object Load(string path) => Load<GameObject>(path);
-
         public static T Load<T>(string path) where T : Object
         {
             Type t = typeof(T);

@@ -11,10 +11,6 @@ namespace UnityEngine
         internal bool asset;
         private bool active = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false)
         {
         }

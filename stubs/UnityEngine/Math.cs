@@ -74,43 +74,11 @@ namespace UnityEngine
         public override string ToString() => $"({x:F1}, {y:F1}, {z:F1}, {w:F1})";
     }
 
+    /// <summary>Rotations are kept as Euler angles on the transform; the game only uses the identity.</summary>
     [Serializable]
     public struct Quaternion
     {
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Quaternion(float x, float y, float z, float w)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            this.w = w;
-        }
-
-        public static Quaternion identity => new Quaternion(0, 0, 0, 1);
-
-        /// <summary>Rotation by z, then x, then y degrees, as Unity orders them.</summary>
-        public static Quaternion Euler(Vector3 e)
-        {
-            double r = Math.PI / 360;
-            double cx = Math.Cos(e.x * r), sx = Math.Sin(e.x * r), cy = Math.Cos(e.y * r), sy = Math.Sin(e.y * r), cz = Math.Cos(e.z * r), sz = Math.Sin(e.z * r);
-            return new Quaternion((float)(cy * sx * cz + sy * cx * sz), (float)(sy * cx * cz - cy * sx * sz), (float)(cy * cx * sz - sy * sx * cz), (float)(cy * cx * cz + sy * sx * sz));
-        }
-
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double sx = Math.Clamp(2 * (w * x - y * z), -1, 1);
-                double d = 180 / Math.PI;
-                return new Vector3(Deg(Math.Asin(sx) * d), Deg(Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y)) * d), Deg(Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z)) * d));
-            }
-        }
-
-        private static float Deg(double a) => (float)(a < 0 ? a + 360 : a);
+        public static Quaternion identity => new Quaternion();
     }
 
     [Serializable]

@@ -133,17 +133,6 @@ namespace UnityEngine
             }
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in EngineHost.Coroutines)
-            {
-                if (c.owner == this && c.root == routine)
-                {
-                    c.done = true;
-                }
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (var c in EngineHost.Coroutines)
@@ -178,7 +167,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         internal bool done;
         private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private object wait;
@@ -188,7 +176,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour InOwner, IEnumerator InRoutine)
         {
             owner = InOwner;
-            root = InRoutine;
             stack.Push(InRoutine);
         }
 

@@ -12,10 +12,10 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
         public Vector3 localEulerAngles { get; set; }
 
+        /// <summary>The game only sets the identity, which clears the rotation.</summary>
         public Quaternion localRotation
         {
-            get => Quaternion.Euler(localEulerAngles);
-            set => localEulerAngles = value.eulerAngles;
+            set => localEulerAngles = Vector3.zero;
         }
 
         /// <summary>World position from the parents' positions and scales (rotation ignored).</summary>
@@ -27,17 +27,11 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentTrans is null ? localScale : Vector3.Scale(parentTrans.lossyScale, localScale);
 
-        public Transform parent
-        {
-            get => parentTrans;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTrans;
 
         public int childCount => children.Count;
 
         public Transform GetChild(int index) => children[index];
-
-        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {

@@ -30,18 +30,11 @@ namespace UnityEngine
     {
     }
 
-    /// <summary>Counts Play calls.</summary>
     public class Animation : Behaviour
     {
         public AnimationClip clip { get; set; }
-        [NonSerialized]
-        public int PlayCount;
 
-        public bool Play()
-        {
-            PlayCount++;
-            return true;
-        }
+        public bool Play() => true;
     }
 
     public static class RectTransformUtility
@@ -91,8 +84,6 @@ namespace UnityEngine.UI
     {
         private Image targetImage;
 
-        public bool interactable { get; set; } = true;
-
         /// <summary>The button's image: the Image on its object unless set.</summary>
         public Image image
         {
@@ -118,7 +109,7 @@ namespace UnityEngine.UI
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (isActiveAndEnabled && interactable)
+            if (isActiveAndEnabled)
             {
                 onClick.Invoke();
             }

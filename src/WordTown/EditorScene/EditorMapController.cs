@@ -6,6 +6,7 @@ using ThirdParty.Debug;
 using WordTown.Core;
 using WordTown.Manager;
 using WordTown.Data;
+using WordTown.ResourcesAPI;
 
 namespace WordTown.EditorScene
 {
@@ -85,7 +86,7 @@ namespace WordTown.EditorScene
             CellArray = new EditorCell[9, 12];
             answerList = new List<string>(15);
             IsEditorMode = true;
-            cellPrefab = ResourcesAPI.ResourcesManager.Instance.Load<GameObject>("Editor/EditorCell");
+            cellPrefab = ResourcesManager.Instance.Load<GameObject>("Editor/EditorCell");
         }
 
         private void Start()

@@ -2,7 +2,6 @@ namespace WordTown.Manager
 {
     public enum GameScene
     {
-        Launch,
         Map,
         Game,
     }
