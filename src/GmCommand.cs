@@ -8,6 +8,7 @@ public class GmCommand : MonoBehaviour
 {
 
     private bool isShow;
+    private int lastTouchCount;
     private string level = "40000", gold = "100", prop = "10000";
     private void Start()
     {
@@ -28,9 +29,9 @@ public class GmCommand : MonoBehaviour
             GUILayout.Space(10f);
             if (GUILayout.Button("Go", GUILayout.Width(80f)))
             {
-                if (!string.IsNullOrEmpty(level))
+                if (int.TryParse(level, out int levelId))
                 {
-                    DataManager.Player.OnSyncOne(1, Convert.ToInt32(level));
+                    DataManager.Player.OnSyncOne(1, levelId);
                 }
             }
             GUILayout.EndHorizontal();
@@ -39,9 +40,9 @@ public class GmCommand : MonoBehaviour
             GUILayout.Space(10f);
             if (GUILayout.Button("Add", GUILayout.Width(80f)))
             {
-                if (!string.IsNullOrEmpty(gold))
+                if (int.TryParse(gold, out int goldCount))
                 {
-                    DataManager.Player.CreditBalance(Convert.ToInt32(gold));
+                    DataManager.Player.CreditBalance(goldCount);
                 }
             }
             GUILayout.EndHorizontal();
@@ -50,9 +51,9 @@ public class GmCommand : MonoBehaviour
             GUILayout.Space(10f);
             if (GUILayout.Button("Add", GUILayout.Width(80f)))
             {
-                if (!string.IsNullOrEmpty(prop))
+                if (int.TryParse(prop, out int propId))
                 {
-                    DataManager.Player.AddProp(Convert.ToInt32(prop), 1);
+                    DataManager.Player.AddProp(propId, 1);
                 }
             }
             GUILayout.EndHorizontal();
@@ -63,11 +64,12 @@ public class GmCommand : MonoBehaviour
 
     private void Update()
     {
-        if (Input.touchCount > 3)
+        if (Input.touchCount > 3 && lastTouchCount <= 3)
         {
             //调出GM面板
             isShow = !isShow;
         }
+        lastTouchCount = Input.touchCount;
     }
 
 }

@@ -63,8 +63,8 @@ public class UIProp : MonoBehaviour
             return;
         }
 
-        // A new icon is instantiated on every Show and existing children are not cleared, so
-        // repeated Show calls add icons.
+        // The icon of an earlier Show is removed, so a repeated Show keeps one icon.
+        iconRoot.ClearChild();
         Instantiate(asset, iconRoot);
     }
 

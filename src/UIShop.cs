@@ -335,7 +335,10 @@ public class UIShop : UiBase
             }
         }
 
-        return null;
+        // A time-limited item can expire and leave the list while its purchase is pending, so a
+        // bought item that is no longer listed is built again from its config.
+        SQLite3TableDataTmp.IapConfig tConfig = DataManager.Instance.SelectConfigById<SQLite3TableDataTmp.IapConfig>(pProductID);
+        return tConfig == null ? null : new UIShopItemData(tConfig);
     }
 }
 

@@ -88,10 +88,6 @@ public class UITimeReward : MonoBehaviour
         // Hiding first restarts the interval and stops the auto-hide task so the tap cannot fire
         // twice.
         HideReward();
-        // Only a 50% chance actually pays gold on a tap.
-        if (UnityEngine.Random.Range(0, 2) == 0)
-        {
-            UiController.Instance.FlyGold(mCurrentShowButton.position, GOLD_REWARD_COUNT);
-        }
+        UiController.Instance.FlyGold(mCurrentShowButton.position, GOLD_REWARD_COUNT);
     }
 }

@@ -138,8 +138,8 @@ namespace Game.Tests
             Assert.True(Find(Ui + "ExtraWord").activeSelf);
             Assert.Equal(DataManager.Instance.SelectDescribeById(20033), Text("UiController/TopLayer/UiGuideCommon(Clone)/Text"));
             Assert.False(DataManager.Instance.GetBool("GuideExtra", true));
-            Run("wait 4");
-            Assert.Equal((2, gold + 25, 0f), (Player.ExtraRewardId, Gold, Get<Image>(Ui + "ExtraWord/root/Fg").fillAmount));
+            Run("call " + Ui.TrimEnd('/') + " UiGame.OnExtraWordFound PAL", "wait 4");
+            Assert.Equal((2, gold + 25, 0.2f), (Player.ExtraRewardId, Gold, Get<Image>(Ui + "ExtraWord/root/Fg").fillAmount));
             Run("tap UiController/TopLayer/UiGuideCommon(Clone)", "wait 1", "tap " + Ui + "ExtraWord/root/ExtraWord_bg", "wait 1");
             Assert.Equal("50", Text("UiController/BottomLayer/UiExtraWord(Clone)/Panel/Count"));
             Assert.False(Get<Button>("UiController/BottomLayer/UiExtraWord(Clone)/Panel/CollectBtn").enabled);
@@ -307,6 +307,11 @@ namespace Game.Tests
                     CheckMap(data.GetReRandomMapCell(left), left);
                 }
                 Assert.Null(data.GetReRandomMapCell(null));
+            }
+            var random = typeof(LevelData).GetMethod("RandomMapCell", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            foreach (var words in new[] { new[] { "WORDSEARCH" }, new[] { "CROSSWORD", "WORDSEARCH" } })
+            {
+                CheckMap((MapColumn[])random.Invoke(Data, new object[] { words, new[] { 0, 0 }, new[] { 100, 100 } }), words);
             }
         }
 

@@ -191,5 +191,24 @@ namespace Game.Tests
             var prefs = new PlayerPrefsData("k").SetDouble(InValue);
             Assert.Equal((InBool, InInt), (prefs.GetBool(), prefs.GetInt()));
         }
+
+        [Fact]
+        public void PrefsKeepLongsPastIntAndDatesOutsideUtc()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                var prefs = new PlayerPrefsData("k").SetLong(5000000000L);
+                var date = new DateTime(2026, 12, 14, 8, 30, 0);
+                Assert.Equal((5000000000L, date), (prefs.GetLong(), prefs.SetDateTime(date).GetDateTime()));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
     }
 }

@@ -226,7 +226,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TimeRewardCoinShowsAfterItsIntervalAndPaysSometimes()
+        public void TimeRewardCoinShowsAfterItsIntervalAndPaysEachTap()
         {
             StartGame(5);
             var reward = Get<UITimeReward>("UITimeReward");
@@ -248,7 +248,7 @@ namespace Game.Tests
                 Assert.False(shown());
             }
             Run("wait 2");
-            Assert.InRange(DataManager.Player.GetBalance(), 1, 19);
+            Assert.Equal(20, DataManager.Player.GetBalance());
         }
     }
 }

@@ -64,6 +64,12 @@ namespace Game.Tests
             Assert.Equal(5, DataManager.Player.GetPropCount(10002));
             Assert.Empty(Prices("oneTimeOfferItemsRoot"));
             Assert.DoesNotContain(6, Ids());
+            Find(Shop + "/limitedTimeItemsRoot/fourPropLimitedTimeItemAsset(Clone)").GetComponent<UIShopItem>().OnClickBuyButton();
+            DataManager.Instance.SetString("ShopInfoKey", DateTime.Now.AddSeconds(-1).Ticks + ",6");
+            typeof(UIShop).GetMethod("OnShopItemTimeout", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Get<UIShop>(Shop), null);
+            Run("wait 2");
+            Assert.Empty(Prices("limitedTimeItemsRoot"));
+            Assert.Equal((1500, 2, 8), (DataManager.Player.GetBalance(), DataManager.Player.GetPropCount(10001), DataManager.Player.GetPropCount(10002)));
         }
 
         [Fact]

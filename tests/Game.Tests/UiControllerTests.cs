@@ -8,7 +8,7 @@ namespace Game.Tests
     /// <summary>UiController: layers, pool, shadows, the all-closed event and the flying rewards.</summary>
     public class UiControllerTests : GameTest
     {
-        private const string MIDDLE = "UiController/MiddleLayer";
+        private const string MIDDLE = "UiController/MiddleLayer", TOP = "UiController/TopLayer";
 
         private static bool Shadowed(string InLayer) => null != EngineHost.Find(InLayer + "/Shadow");
 
@@ -40,11 +40,16 @@ namespace Game.Tests
             var player = DataManager.Player;
             int gold = player.GetBalance(), props = player.GetPropCount(10000);
             ui.FlyGold(Vector3.zero, 5);
+            Run("wait 0.5");
             ui.FlyProp(Vector3.one, 10000, 2);
             Run("wait 0.5");
-            Assert.Equal((gold, props), (player.GetBalance(), player.GetPropCount(10000)));
+            Assert.Equal((gold + 5, props, true), (player.GetBalance(), player.GetPropCount(10000), Get<Canvas>(TOP).enabled));
             Run("wait 1");
-            Assert.Equal((gold + 5, props + 2), (player.GetBalance(), player.GetPropCount(10000)));
+            Assert.Equal((gold + 5, props + 2, false), (player.GetBalance(), player.GetPropCount(10000), Get<Canvas>(TOP).enabled));
+            ui.OpenUI("Rate");
+            ui.FlyGold(Vector3.zero, 5);
+            Run("wait 1");
+            Assert.True(Get<Canvas>(TOP).enabled);
         }
 
         [Fact]
@@ -53,7 +58,9 @@ namespace Game.Tests
             Start("MapSceneController");
             var ui = UiController.Instance;
             var set = ui.OpenUI("Set").transform;
+            ui.OpenUI("Rate");
             Run("wait 1");
+            ui.CloseUI("Rate");
             var ads = ui.OpenUI("WatchAds").transform;
             Run("wait 1");
             Assert.Same(Find(MIDDLE + "/PoolRoot").transform, set.parent);

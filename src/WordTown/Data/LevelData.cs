@@ -186,9 +186,9 @@ namespace WordTown.Data
                 // True means the letters are written in order, false means reversed.
                 var isForward = CoreUtility.IsPositive(InSequenceProbability[i]);
 
-                // Words longer than 9 letters cannot lie across 9 columns. They always go
-                // vertically into the first empty column.
-                if (wordLen > 9)
+                // Words longer than 9 letters cannot lie across 9 columns. They go vertically into
+                // the first empty column, or with none left, into a column with room as below.
+                if (wordLen > 9 && (wordLen > 12 || System.Array.Exists(cellCols, InCol => InCol.Count == 0)))
                 {
                     if (wordLen > 12) return null;
                     // Counts the leading non-empty columns, so the word goes right after them.
@@ -211,7 +211,7 @@ namespace WordTown.Data
                     {
                         for (int j = wordLen - 1; j > -1; j--)
                         {
-                            cellCols[nextIndex].Add(new MapCell(nextIndex, j, word[j]));
+                            cellCols[nextIndex].Add(new MapCell(nextIndex, wordLen - 1 - j, word[j]));
                         }
                     }
                     continue;

@@ -112,7 +112,7 @@ namespace WordTown.Data
         /// </summary>
         /// <param name="InValue">long值</param>
         /// <returns>PlayerPrefsData</returns>
-        public PlayerPrefsData SetLong(int InValue)
+        public PlayerPrefsData SetLong(long InValue)
         {
             NumValue = InValue;
             return this;
@@ -145,9 +145,8 @@ namespace WordTown.Data
         /// <returns>DateTime</returns>
         public DateTime GetDateTime()
         {
-            // The epoch is moved to local time when read, but SetDateTime subtracts an unconverted
-            // epoch, so a value does not read back the same.
-            DateTime result = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1, 0, 0, 0, 0));
+            // The same unconverted epoch that SetDateTime subtracts, so a value reads back the same.
+            DateTime result = new DateTime(1970, 1, 1, 0, 0, 0, 0);
             // Appending seven zeros turns seconds into ticks; for example "60" becomes 600000000
             // ticks, one minute. Empty or null text fails to parse.
             TimeSpan timeSpan = new TimeSpan(long.Parse(TextValue + "0000000"));

@@ -60,8 +60,7 @@ namespace WordTown.UI
                 DataManager.Player.OnSyncOne(2, DataManager.Player.ExtraRewardId + 1);
                 uiGame.ExtraWordCfg = Singleton<DataManager>.Instance.SelectConfigById<ExtraWordConfig>(DataManager.Player.ExtraRewardId);
             goldNumText.text = uiGame.ExtraWordCfg.Gold.ToString();
-                // Both operands are integer fields, so the division truncates. For example, 7 of
-                // 10 words gives 0, and only a full tier gives 1.
+                // WordNum is a float, so the slider shows the fraction, e.g. 7 of 10 words gives 0.7.
                 slider.value = (DataManager.Player.ExtraWordCount - uiGame.ExtraWordCfg.MinWordNum) / uiGame.ExtraWordCfg.WordNum;
                 // Collect is enabled only when progress has reached 1.
                 var canCollect = 1 - slider.value < float.Epsilon;

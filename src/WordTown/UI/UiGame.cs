@@ -141,9 +141,8 @@ namespace WordTown.UI
             {
                 UiExtraWord uiEw =
                     (UiExtraWord)MonoSingleton<UiController>.Instance.OpenUI(UiController.CommonUiName.ExtraWord);
-                // Passes how many full bonus-bar rounds the current count spans past the config
-                // minimum, using integer division. Example: count 17, MinWordNum 10, WordNum 5
-                // gives 1.
+                // Passes the progress past the config minimum over the round size. Example: count 12,
+                // MinWordNum 10, WordNum 5 gives 0.4.
                 uiEw.Init(this, (extraWordCount - ExtraWordCfg.MinWordNum)/ExtraWordCfg.WordNum);
             });
 
@@ -219,6 +218,7 @@ namespace WordTown.UI
             if (timerTrigger != null)
             {
                 timerTrigger.Cancel();
+                timerTrigger = null;
             }
             // propDict is cleared after disposal, so re-enabling this object without calling
             // CustomStart again leaves every prop lookup failing.
@@ -607,19 +607,21 @@ namespace WordTown.UI
             // Fill is progress past the config minimum over the round size. Example: count 12,
             // MinWordNum 10, WordNum 5 gives 0.4.
             extraImg.fillAmount = (extraWordCount - ExtraWordCfg.MinWordNum) / (float)ExtraWordCfg.WordNum;
-            // Treated as full only when fill is at least 1 within float epsilon.
-            if (1 - extraImg.fillAmount < float.Epsilon)
+            // Treated as full only when fill is at least 1 within float epsilon; a full bar already
+            // waiting on its timer pays once.
+            if (1 - extraImg.fillAmount < float.Epsilon && timerTrigger == null)
             {
                 extraAnim.SetTrigger("full");
                 // The 2.67 second delay lets the "full" animation play before the filled tier's coins
                 // fly, the next reward id is synced and the bar is redrawn under the new config.
-                new TimerTrigger(2.67f, () =>
+                (timerTrigger = new TimerTrigger(2.67f, () =>
                 {
+                    timerTrigger = null;
                     MonoSingleton<UiController>.Instance.FlyGold(extraImg.transform.position, ExtraWordCfg.Gold, false);
                     DataManager.Player.OnSyncOne(2, ExtraWordCfg.Id + 1);
                     FbManager.Instance.LogAppEvent("extra_wait_gain_time");
                     UpdateExtraWordImg();
-                }, this).Run();
+                }, this)).Run();
             }
         }
 

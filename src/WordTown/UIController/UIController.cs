@@ -50,7 +50,8 @@ namespace WordTown.UIController
         private Canvas uiShadowCanvas;
         private Dictionary<string, UiPoolItem> uiPool; // UI 缓冲池. 关闭的 UI, 只隐藏, 不销毁, 存于 uiPool 中, 再次使用, 直接使用 uiPool 中的 UI.
         private Vector3 goldAnchor;             // 指标金币图标.
-        private bool isUiAnimPlaying;           // UI动画播放中.
+        private readonly bool[] isUiAnimPlaying = new bool[LAYER_COUNT_I]; // 各层 UI动画播放中.
+        private int flyingCount;                // 飞行中的金币和道具.
 
         private UnityAction<string, UiBase> onUiOpened; // UI 打开事件.
         private UnityAction<string, UiBase> onUiClosed; // UI 关闭事件.
@@ -266,9 +267,9 @@ namespace WordTown.UIController
             }
             else
             {
-                // While another close animation is running, the current window is not closed here,
-                // yet openAction still runs after the delay and overwrites openingUI[layer].
-                if (!isUiAnimPlaying)
+                // A current window that is already closing is not closed again; openAction still runs
+                // after the delay.
+                if (!isUiAnimPlaying[layer])
                 {
                     CloseUI(openingUI[layer].UiName);
                 }
@@ -300,13 +301,15 @@ namespace WordTown.UIController
                     {
                         SetTransparentShadowActive(true);
 
-                        // 播放 UI 动画时, 每次只允许 1 个 UI 的动画
-                        isUiAnimPlaying = true;
+                        // 播放 UI 动画时, 每层每次只允许 1 个 UI 的动画
+                        isUiAnimPlaying[layer] = true;
                         poolItem.UiTrans.DOScale(openScale, closeDuration).OnComplete(() =>
                         {
-                            isUiAnimPlaying = false;
+                            isUiAnimPlaying[layer] = false;
 
-                            uiCanvas[layer].enabled = false;
+                            // A window opened onto this layer meanwhile keeps the layer.
+                            if (this.openingUI[layer] == poolItem)
+                                uiCanvas[layer].enabled = false;
 
                             if (InCyclic)
                                 poolItem.UiTrans.SetCusParent(uiPoolRoot[layer], false, false, true);
@@ -329,7 +332,8 @@ namespace WordTown.UIController
 
                             // Cleared before CloseUI and the events run, so handlers see the layer
                             // as free and the all-closed check below is correct.
-                            this.openingUI[layer] = null;
+                            if (this.openingUI[layer] == poolItem)
+                                this.openingUI[layer] = null;
                             poolItem.BaseController.CloseUI();
 
                             UiClosedTrigger(InUiName, poolItem.BaseController);
@@ -484,6 +488,7 @@ namespace WordTown.UIController
         public void FlyGold(Vector3 InPos, int InGoldNum, bool InIsLocalPos = true)
         {
             uiCanvas[2].enabled = true;
+            flyingCount++;
             Transform goldTrans = ResourcesManager.Instance.LoadPrefab("Effect/GetCoin", null, true).transform;
             goldTrans.SetCusParent(uiRoot[2], false, false, false);
             if (InIsLocalPos)
@@ -495,9 +500,9 @@ namespace WordTown.UIController
             // only after the move tween completes.
             goldTrans.DOMove(goldAnchor, animTime).OnComplete(() =>
             {
-                // Disables the top layer canvas even if a window or another flight is still
-                // showing on it.
-                uiCanvas[2].enabled = false;
+                // The top layer canvas stays on while a window or another flight is showing on it.
+                if (0 == --flyingCount && null == openingUI[2])
+                    uiCanvas[2].enabled = false;
 
                 DataManager.Player.CreditBalance(InGoldNum);
 
@@ -514,6 +519,7 @@ namespace WordTown.UIController
         public void FlyProp(Vector3 InPos, int InPropId, int InPropCount, bool InIsLocalPos = true)
         {
             uiCanvas[2].enabled = true;
+            flyingCount++;
             // Ids above 10004 are moved down by 5 to pick the prefab and the game's counter slot,
             // e.g. 10010 becomes 10005. The unshifted id is still the one credited to the player.
             int propIndex = InPropId > 10004 ? InPropId - 5 : InPropId;
@@ -530,10 +536,10 @@ namespace WordTown.UIController
             propTrans.DOScale(new Vector3(0.4f, 0.4f, 0.4f), animTime);
             propTrans.DOMove(target, animTime).OnComplete(() =>
             {
-                uiCanvas[2].enabled = false;
+                if (0 == --flyingCount && null == openingUI[2])
+                    uiCanvas[2].enabled = false;
 
-                // The item is credited only after the animation completes; the top-layer canvas is
-                // then disabled even if a window still uses that layer.
+                // The item is credited only after the animation completes.
                 DataManager.Player.AddProp(InPropId, InPropCount);
                 Destroy(propTrans.gameObject);
             });
