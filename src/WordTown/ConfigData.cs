@@ -72,7 +72,7 @@ namespace WordTown
         /// <summary>
         /// A zero gap makes every cell start in the same frame.
         /// </summary>
-        public static float SHUFFLE_COLUMN_T_IME_F = 0;
+        public static float SHUFFLE_COLUMN_TIME_F = 0;
         public static float SHUFFLE_ROW_TIME_F = 0;
     }
 }

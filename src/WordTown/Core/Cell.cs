@@ -184,7 +184,7 @@ namespace WordTown.Core
                 case CellAnim.Erase:
                     // The erase effect is parented to this cell, so it moves with the cell and is
                     // destroyed along with it.
-                    UGUIUtility.SetCusParent((Instantiate(Resources.Load<GameObject>("Effect/Ease")) as GameObject).transform, RectTrans);
+                    UGUIUtility.SetCusParent(Instantiate(Resources.Load<GameObject>("Effect/Ease")).transform, RectTrans);
                     anim.SetBool("Ease", true);
                     break;
 

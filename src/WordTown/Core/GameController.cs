@@ -56,7 +56,7 @@ namespace WordTown.Core
         private void Awake()
         {
             trans = transform;
-            cellArray = new Cell[9, 12];
+            cellArray = new Cell[ConfigData.MAX_COLUMN_CELL_COUNT_I, ConfigData.MAX_ROW_CELL_COUNT_I];
             answerList = new List<string>(15);
             selectedList = new List<Cell>(12);
             IsSwapOff = true;
@@ -106,7 +106,7 @@ namespace WordTown.Core
         {
             UGUIUtility.ClearChild(trans);
             // A new array, so a drop still running for the old cells leaves the new ones alone.
-            cellArray = new Cell[9, 12];
+            cellArray = new Cell[ConfigData.MAX_COLUMN_CELL_COUNT_I, ConfigData.MAX_ROW_CELL_COUNT_I];
             selectedList.Clear();
             IsMouseDown = false;
             int columnCount = InMap.Length;
@@ -140,9 +140,9 @@ namespace WordTown.Core
         /// </summary>
         private IEnumerator DropIn(Cell[,] InCells)
         {
-            for (int y = 0; y < 12; y++)
+            for (int y = 0; y < ConfigData.MAX_ROW_CELL_COUNT_I; y++)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < ConfigData.MAX_COLUMN_CELL_COUNT_I; x++)
                 {
                     var cell = InCells[x, y];
                     if (null == cell)
@@ -164,9 +164,9 @@ namespace WordTown.Core
         /// </summary>
         private WordAnswer FindAnswer(IList<string> InWords)
         {
-            for (int x = 0; x < 9; x++)
+            for (int x = 0; x < ConfigData.MAX_COLUMN_CELL_COUNT_I; x++)
             {
-                for (int y = 0; y < 12; y++)
+                for (int y = 0; y < ConfigData.MAX_ROW_CELL_COUNT_I; y++)
                 {
                     if (null == cellArray[x, y])
                     {
@@ -193,8 +193,8 @@ namespace WordTown.Core
             int dy = StepY(InOrientation);
             for (int i = 0; i < InWord.Length; i++, InX += dx, InY += dy)
             {
-                if (InX < 0 || InX >= 9 || InY < 0 || InY >= 12 || null == cellArray[InX, InY]
-                    || cellArray[InX, InY].Character != InWord[i])
+                if (InX < 0 || InX >= ConfigData.MAX_COLUMN_CELL_COUNT_I || InY < 0 || InY >= ConfigData.MAX_ROW_CELL_COUNT_I
+                    || null == cellArray[InX, InY] || cellArray[InX, InY].Character != InWord[i])
                 {
                     return false;
                 }
@@ -302,7 +302,7 @@ namespace WordTown.Core
                     var leftWords = new List<string>(extraWords);
                     leftWords.Remove(word);
                     DataManager.Instance.UpdateExtraWord(Data.LevelId, leftWords);
-                    Data.UpdateLeveData();
+                    Data.UpdateLevelData();
                     uiGame.OnExtraWordFound(word);
                     uiGame.OnSelectChar(string.Empty, true);
                     FlyExtraWord();
@@ -369,7 +369,7 @@ namespace WordTown.Core
                 {
                     int x = cell.PosX;
                     int y = cell.PosY + 1;
-                    for (; y < 12 && null != cellArray[x, y]; y++)
+                    for (; y < ConfigData.MAX_ROW_CELL_COUNT_I && null != cellArray[x, y]; y++)
                     {
                         cellArray[x, y - 1] = cellArray[x, y];
                         cellArray[x, y].PosY--;
@@ -383,7 +383,7 @@ namespace WordTown.Core
                 // The cells above the word's top row drop by the word length.
                 int x = cells[0].PosX;
                 int y = Math.Max(cells[0].PosY, cells[len - 1].PosY) + 1;
-                for (; y < 12 && null != cellArray[x, y]; y++)
+                for (; y < ConfigData.MAX_ROW_CELL_COUNT_I && null != cellArray[x, y]; y++)
                 {
                     cellArray[x, y - len] = cellArray[x, y];
                     cellArray[x, y].PosY -= len;
@@ -419,37 +419,37 @@ namespace WordTown.Core
         /// </summary>
         private void RemoveEmptyColumn()
         {
-            int k = 0;
+            int emptyCount = 0;
             for (int i = middleX; i > -1; i--)
             {
                 if (null == cellArray[i, 0])
                 {
-                    k++;
+                    emptyCount++;
                     continue;
                 }
-                for (int j = 0; k > 0 && j < 12 && null != cellArray[i, j]; j++)
+                for (int j = 0; emptyCount > 0 && j < ConfigData.MAX_ROW_CELL_COUNT_I && null != cellArray[i, j]; j++)
                 {
                     var cell = cellArray[i, j];
-                    cell.PosX += k;
-                    cell.MoveRight(mapConfig.CellLen * k);
-                    cellArray[i + k, j] = cell;
+                    cell.PosX += emptyCount;
+                    cell.MoveRight(mapConfig.CellLen * emptyCount);
+                    cellArray[i + emptyCount, j] = cell;
                     cellArray[i, j] = null;
                 }
             }
-            k = 0;
-            for (int i = middleX + 1; i < 9; i++)
+            emptyCount = 0;
+            for (int i = middleX + 1; i < ConfigData.MAX_COLUMN_CELL_COUNT_I; i++)
             {
                 if (null == cellArray[i, 0])
                 {
-                    k++;
+                    emptyCount++;
                     continue;
                 }
-                for (int j = 0; k > 0 && j < 12 && null != cellArray[i, j]; j++)
+                for (int j = 0; emptyCount > 0 && j < ConfigData.MAX_ROW_CELL_COUNT_I && null != cellArray[i, j]; j++)
                 {
                     var cell = cellArray[i, j];
-                    cell.PosX -= k;
-                    StartCoroutine(cell.MoveLeft(mapConfig.CellLen * k));
-                    cellArray[i - k, j] = cell;
+                    cell.PosX -= emptyCount;
+                    StartCoroutine(cell.MoveLeft(mapConfig.CellLen * emptyCount));
+                    cellArray[i - emptyCount, j] = cell;
                     cellArray[i, j] = null;
                 }
             }
@@ -546,9 +546,9 @@ namespace WordTown.Core
                 }
             }
             yield return new WaitForSeconds(ConfigData.SHUFFLE_WAIT_TIME_F);
-            for (int y = 11; y > -1; y--)
+            for (int y = ConfigData.MAX_ROW_CELL_COUNT_I - 1; y > -1; y--)
             {
-                for (int x = 0; x < 9; x++)
+                for (int x = 0; x < ConfigData.MAX_COLUMN_CELL_COUNT_I; x++)
                 {
                     if (null == cells[x, y])
                     {
@@ -564,9 +564,9 @@ namespace WordTown.Core
                             cellTrans.DOLocalMoveY(-DataManager.RealScreenHeight, ConfigData.DOWN_TIME_F);
                         });
                     cellTrans.DOLocalRotate(ConfigData.SHUFFLE_ROTATE, ConfigData.JUMP_TIME_F + ConfigData.DOWN_TIME_F, RotateMode.FastBeyond360);
-                    if (ConfigData.SHUFFLE_COLUMN_T_IME_F > float.Epsilon)
+                    if (ConfigData.SHUFFLE_COLUMN_TIME_F > float.Epsilon)
                     {
-                        yield return new WaitForSeconds(ConfigData.SHUFFLE_COLUMN_T_IME_F);
+                        yield return new WaitForSeconds(ConfigData.SHUFFLE_COLUMN_TIME_F);
                     }
                 }
                 if (ConfigData.SHUFFLE_ROW_TIME_F > float.Epsilon)

@@ -42,15 +42,15 @@ namespace WordTown.Data
                 Application.streamingAssetsPath + "/LevelData/" + LevelCfg.WordId, LevelCfg.WordId.ToString());
             // Must run after cellData is loaded, because it reads ExtraWord and RewardGold from
             // it.
-            UpdateLeveData();
+            UpdateLevelData();
         }
 
         /// <summary>
         /// Call again to pick up saved progress that changed after construction.
         /// </summary>
-        public void UpdateLeveData()
+        public void UpdateLevelData()
         {
-            LocalData = DataManager.Instance.GetLeveLocalData(LevelId, ExtraWord, RewardGold);
+            LocalData = DataManager.Instance.GetLevelLocalData(LevelId, ExtraWord, RewardGold);
         }
 
         /// <summary>
@@ -58,30 +58,30 @@ namespace WordTown.Data
         /// 7 columns with no word over 9 letters, cells are 672/7 = 96 px at scale 1.0. Any word
         /// over 9 letters forces 9 slots: 672/9 = 74 px (integer division), scale about 0.77.
         /// </summary>
-        public MapConfig GetMapConfig(int InFirstLen, int InSecLen)
+        public MapConfig GetMapConfig(int InColumnCount, int InRowCount)
         {
-            var rowCount = InSecLen > 9 ? 9 :
-                InFirstLen < 7 ? 7 : InFirstLen;
+            var slotCount = InRowCount > 9 ? 9 :
+                InColumnCount < 7 ? 7 : InColumnCount;
             var config = new MapConfig()
                          {
-                             RowCount = InFirstLen,
-                             CellLen = 672 / rowCount,
-                             ColumnPosArray = new int[InFirstLen],
+                             ColumnCount = InColumnCount,
+                             CellLen = 672 / slotCount,
+                             ColumnPosArray = new int[InColumnCount],
                          };
             // Centres the used columns horizontally within the real screen width.
-            var posX = (DataManager.RealScreenWidth - InFirstLen * config.CellLen) / 2;
+            var posX = (DataManager.RealScreenWidth - InColumnCount * config.CellLen) / 2;
             config.CellScale = config.CellLen / 96f;
             var x = (int)((-Screen.width + config.CellLen) * 0.5f);
             var y = (int)((-800 + config.CellLen) * 0.5f);
 
-            for (int i = 0; i < InFirstLen; i++)
+            for (int i = 0; i < InColumnCount; i++)
             {
                 config.ColumnPosArray[i] = i * config.CellLen + posX + x;
             }
 
             // Always 12 rows, matching the column height limit in RandomMapCell.
-            config.RowPosArray = new int[12];
-            for (int i = 0; i < 12; i++)
+            config.RowPosArray = new int[ConfigData.MAX_ROW_CELL_COUNT_I];
+            for (int i = 0; i < ConfigData.MAX_ROW_CELL_COUNT_I; i++)
             {
                 config.RowPosArray[i] = i * config.CellLen + y;
             }
@@ -96,26 +96,26 @@ namespace WordTown.Data
         public void SetRewardGold(MapColumn[] InMap, int InRewardGold)
         {
             if (InRewardGold == 0) return;
-            var wordLen = 0;
+            var cellCount = 0;
             var columnCount = InMap.Length;
             for (int i = 0; i < columnCount; i++)
             {
-                wordLen += InMap[i].Columns.Length;
+                cellCount += InMap[i].Columns.Length;
             }
             // The walk below advances through indexes only on a match. So every index is marked
             // only if they come back in ascending order.
-            var indexes = RandomUtility.GetIndexes(InRewardGold, wordLen);
+            var indexes = RandomUtility.GetIndexes(InRewardGold, cellCount);
             var rewardCellCount = 0;
-            var wordIndex = 0;
+            var cellIndex = 0;
             for (int i = 0; i < columnCount; i++)
             {
                 var len = InMap[i].Columns.Length;
                 for (int j = 0; j < len; j++)
                 {
-                    var isReward = rewardCellCount < InRewardGold && indexes[rewardCellCount] == wordIndex;
+                    var isReward = rewardCellCount < InRewardGold && indexes[rewardCellCount] == cellIndex;
                     if (isReward) rewardCellCount++;
                     InMap[i].Columns[j].IsRewardCell = isReward;
-                    wordIndex++;
+                    cellIndex++;
                 }
             }
         }
@@ -127,7 +127,7 @@ namespace WordTown.Data
         /// </summary>
         public MapColumn[] GetMapCell()
         {
-            return DataManager.Instance.LocalSQLite3Operate.ValueExists<LevelLocalData>((LevelId + 1))
+            return DataManager.Instance.LocalSQLite3Operate.ValueExists<LevelLocalData>(LevelId + 1)
                 ? RandomMapCell(cellData.Exhibition, cellData.OrientationProbability, cellData.SequenceProbability)
                 : cellData.IsRandom ? RandomMapCell(cellData.Exhibition, cellData.OrientationProbability, cellData.SequenceProbability)
                 : cellData.PrestoredMap;
@@ -146,8 +146,8 @@ namespace WordTown.Data
         {
             if (InLeftExhibition == null) return null;
             var leftCount = InLeftExhibition.Count;
-            IList<int> op = new List<int>(leftCount);
-            IList<int> sp = new List<int>(leftCount);
+            IList<int> orientationProbabilities = new List<int>(leftCount);
+            IList<int> sequenceProbabilities = new List<int>(leftCount);
             var exhibition = Exhibition;
             var exhibitionLen = exhibition.Length;
             for (int i = 0; i < leftCount; i++)
@@ -159,10 +159,10 @@ namespace WordTown.Data
                     // first occurrence.
                     if (InLeftExhibition[i] == exhibition[j]) break;
                 }
-                op.Add(cellData.OrientationProbability[j]);
-                sp.Add(cellData.SequenceProbability[j]);
+                orientationProbabilities.Add(cellData.OrientationProbability[j]);
+                sequenceProbabilities.Add(cellData.SequenceProbability[j]);
             }
-            return RandomMapCell(InLeftExhibition, op, sp);
+            return RandomMapCell(InLeftExhibition, orientationProbabilities, sequenceProbabilities);
         }
 
         /// <summary>
@@ -173,10 +173,10 @@ namespace WordTown.Data
         private MapColumn[] RandomMapCell(IList<string> InExhibition, IList<int> InOrientationProbability,
                                           IList<int> InSequenceProbability)
         {
-            var cellCols = new List<MapCell>[9];
-            for (int i = 0; i < 9; i++)
+            var cellCols = new List<MapCell>[ConfigData.MAX_COLUMN_CELL_COUNT_I];
+            for (int i = 0; i < ConfigData.MAX_COLUMN_CELL_COUNT_I; i++)
             {
-                cellCols[i] = new List<MapCell>(12);
+                cellCols[i] = new List<MapCell>(ConfigData.MAX_ROW_CELL_COUNT_I);
             }
             var exhibitionLen = InExhibition.Count;
             for (int i = 0; i < exhibitionLen; i++)
@@ -188,12 +188,13 @@ namespace WordTown.Data
 
                 // Words longer than 9 letters cannot lie across 9 columns. They go vertically into
                 // the first empty column, or with none left, into a column with room as below.
-                if (wordLen > 9 && (wordLen > 12 || System.Array.Exists(cellCols, InCol => InCol.Count == 0)))
+                if (wordLen > ConfigData.MAX_COLUMN_CELL_COUNT_I
+                    && (wordLen > ConfigData.MAX_ROW_CELL_COUNT_I || System.Array.Exists(cellCols, InCol => InCol.Count == 0)))
                 {
-                    if (wordLen > 12) return null;
+                    if (wordLen > ConfigData.MAX_ROW_CELL_COUNT_I) return null;
                     // Counts the leading non-empty columns, so the word goes right after them.
                     var nextIndex = 0;
-                    for (int j = 0; j < 9; j++)
+                    for (int j = 0; j < ConfigData.MAX_COLUMN_CELL_COUNT_I; j++)
                     {
                         if (cellCols[j].Count == 0) break;
                         nextIndex++;
@@ -223,21 +224,21 @@ namespace WordTown.Data
                 var fallbackMode = 0;
                 for (int j = 0; j < 2;)
                 {
-                    var orientation = false;
+                    var isHorizontal = false;
                     switch (fallbackMode)
                     {
-                        case 0: orientation = CoreUtility.IsPositive(InOrientationProbability[i]); break;
-                        case 1: orientation = false; break;
-                        case 2: orientation = true; break;
+                        case 0: isHorizontal = CoreUtility.IsPositive(InOrientationProbability[i]); break;
+                        case 1: isHorizontal = false; break;
+                        case 2: isHorizontal = true; break;
                     }
-                    if (orientation)
+                    if (isHorizontal)
                     {
                         var colIndexes = new List<int>(12);
-                        for (int k = 0; k < 9; k++)
+                        for (int k = 0; k < ConfigData.MAX_COLUMN_CELL_COUNT_I; k++)
                         {
                             // A horizontal word needs one free slot in each of wordLen distinct
                             // columns.
-                            if (12 - cellCols[k].Count >= 1)
+                            if (ConfigData.MAX_ROW_CELL_COUNT_I - cellCols[k].Count >= 1)
                             {
                                 colIndexes.Add(k);
                             }
@@ -260,11 +261,11 @@ namespace WordTown.Data
                                 {
                                     // Running past column 8 stops the word, leaving it partly
                                     // placed.
-                                    if (colIndex == 9) break;
+                                    if (colIndex == ConfigData.MAX_COLUMN_CELL_COUNT_I) break;
                                     var rowCount = cellCols[colIndex].Count;
                                     // A full column is skipped. The same letter is retried in the
                                     // next column because k is undone.
-                                    if (rowCount == 12)
+                                    if (rowCount == ConfigData.MAX_ROW_CELL_COUNT_I)
                                     {
                                         colIndex++;
                                         k--;
@@ -280,9 +281,9 @@ namespace WordTown.Data
                             {
                                 for (int k = wordLen - 1; k > -1; k--)
                                 {
-                                    if (colIndex == 9) break;
+                                    if (colIndex == ConfigData.MAX_COLUMN_CELL_COUNT_I) break;
                                     var rowCount = cellCols[colIndex].Count;
-                                    if (rowCount == 12)
+                                    if (rowCount == ConfigData.MAX_ROW_CELL_COUNT_I)
                                     {
                                         colIndex++;
                                         // Mirrors the k-- above for the reversed walk, so the same
@@ -302,10 +303,10 @@ namespace WordTown.Data
                     else
                     {
                         var colIndexes = new List<int>(9);
-                        for (int k = 0; k < 9; k++)
+                        for (int k = 0; k < ConfigData.MAX_COLUMN_CELL_COUNT_I; k++)
                         {
                             // A vertical word needs wordLen free rows in a single column.
-                            if (12 - cellCols[k].Count >= wordLen)
+                            if (ConfigData.MAX_ROW_CELL_COUNT_I - cellCols[k].Count >= wordLen)
                             {
                                 colIndexes.Add(k);
                             }
@@ -347,17 +348,17 @@ namespace WordTown.Data
             // PosX to match. For example, with columns 0 and 2 filled, column 2 becomes column 1.
             var offsetPosX = 0;
             var validColLen = 0;
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < ConfigData.MAX_COLUMN_CELL_COUNT_I; i++)
             {
-                var offset = cellCols[i].Count;
-                if (offset == 0)
+                var cellCount = cellCols[i].Count;
+                if (cellCount == 0)
                 {
                     offsetPosX++;
                     continue;
                 }
                 validColLen++;
                 if (offsetPosX == 0) continue;
-                for (int j = 0; j < offset; j++)
+                for (int j = 0; j < cellCount; j++)
                 {
                     cellCols[i][j].PosX -= offsetPosX;
                 }

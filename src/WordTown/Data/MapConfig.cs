@@ -7,7 +7,7 @@ namespace WordTown.Data
         /// <summary>
         /// Plain field holder with no checks; arrays may be null.
         /// </summary>
-        public int RowCount;
+        public int ColumnCount;
         public int CellLen;
         public int[] RowPosArray;
         public int[] ColumnPosArray;

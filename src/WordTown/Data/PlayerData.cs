@@ -88,7 +88,7 @@ namespace WordTown.Data
             // data.
             if (levelDataDict.TryGetValue(InId, out LevelData result))
             {
-                result.UpdateLeveData();
+                result.UpdateLevelData();
                 return result;
             }
             // Unknown Ids are created and cached on first request, so this never returns null.

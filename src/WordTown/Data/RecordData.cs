@@ -30,7 +30,7 @@ namespace WordTown.Data
             Hint = DataManager.Player.GetPropCount(10002);
             Shuffle = DataManager.Player.GetPropCount(10003);
             PromptTopic = DataManager.Player.GetPropCount(10004);
-            Gold = DataManager.Player.GetPropCount(10010);
+            Gold = DataManager.Player.GetPropCount(ConfigData.GOLD_ID);
             ExtraWord = DataManager.Player.ExtraWordCount;
             AbExchangeDiscount = DataManager.Player.GetPropCount(10005);
             SlotMachineDiscount = DataManager.Player.GetPropCount(10006);

@@ -110,11 +110,11 @@ namespace WordTown.EditorScene
         {
             if (controller.IsEditorMode)
             {
-                Vector3 inGlobalPos;
+                Vector3 worldPos;
                 if (RectTransformUtility.ScreenPointToWorldPointInRectangle(RectTrans,
-                    InEventData.position, InEventData.pressEventCamera, out inGlobalPos))
+                    InEventData.position, InEventData.pressEventCamera, out worldPos))
                 {
-                    RectTrans.position = inGlobalPos;
+                    RectTrans.position = worldPos;
                 }
             }
         }

@@ -82,8 +82,8 @@ namespace WordTown.EditorScene
             mapRoot = trans.Find("Panel");
             dragParent = trans.Find("DragParent");
             selectedList = new List<EditorCell>(12);
-            // Fixed 9 columns by 12 rows; the loops and bounds below hard-code these same limits.
-            CellArray = new EditorCell[9, 12];
+            // Fixed 9 columns by 12 rows; the loops and bounds below use these same limits.
+            CellArray = new EditorCell[ConfigData.MAX_COLUMN_CELL_COUNT_I, ConfigData.MAX_ROW_CELL_COUNT_I];
             answerList = new List<string>(15);
             IsEditorMode = true;
             cellPrefab = ResourcesManager.Instance.Load<GameObject>("Editor/EditorCell");
@@ -116,9 +116,9 @@ namespace WordTown.EditorScene
             {
                 selectedList.Clear();
             }
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < ConfigData.MAX_COLUMN_CELL_COUNT_I; i++)
             {
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < ConfigData.MAX_ROW_CELL_COUNT_I; j++)
                 {
                     CellArray[i, j] = null;
                 }
@@ -168,7 +168,7 @@ namespace WordTown.EditorScene
             // The layout config is chosen by column count and tallest column, and supplies the
             // cell positions and scale used for every tile.
             mapConfig = DataManager.Player.Level.GetMapConfig(totalColumn, maxRowCount);
-            Vector3 celScale = new Vector3(mapConfig.CellScale, mapConfig.CellScale, mapConfig.CellScale);
+            Vector3 cellScale = new Vector3(mapConfig.CellScale, mapConfig.CellScale, mapConfig.CellScale);
 
             Log.Info("Map config column len = " + mapConfig.ColumnPosArray.Length);
             Log.Info("Map config row len = " + mapConfig.RowPosArray.Length);
@@ -180,15 +180,15 @@ namespace WordTown.EditorScene
                     var posX = mapConfig.ColumnPosArray[i];
                     var posY = mapConfig.RowPosArray[j];
                     var cell = GameObject.Instantiate(cellPrefab);
-                    EditorCell cellScrp = cell.GetComponent<EditorCell>();
-                    if (cellScrp != null)
+                    EditorCell editorCell = cell.GetComponent<EditorCell>();
+                    if (editorCell != null)
                     {
-                        cellScrp.Init(this, mapRoot, dragParent, InMapData[i].Columns[j]);
+                        editorCell.Init(this, mapRoot, dragParent, InMapData[i].Columns[j]);
                         // The slot comes from the cell data's own PosX/PosY, not from the loop
                         // indices, so data out of 0..8 / 0..11 throws here.
-                        CellArray[InMapData[i].Columns[j].PosX, InMapData[i].Columns[j].PosY] = cellScrp;
+                        CellArray[InMapData[i].Columns[j].PosX, InMapData[i].Columns[j].PosY] = editorCell;
                     }
-                    cell.transform.SetCusParent(mapRoot, new Vector3(posX, posY), celScale);
+                    cell.transform.SetCusParent(mapRoot, new Vector3(posX, posY), cellScale);
                 }
             }
             // Index of the left half's last column: 9 columns gives 4, 8 gives 3.
@@ -236,7 +236,7 @@ namespace WordTown.EditorScene
                 {
                     // Bounds are checked before indexing, so a word that runs off the right edge
                     // just fails to match.
-                    if (posX >= 9 || null == CellArray[posX, posY] || CellArray[posX, posY].Character != answerTmpList[i][j])
+                    if (posX >= ConfigData.MAX_COLUMN_CELL_COUNT_I || null == CellArray[posX, posY] || CellArray[posX, posY].Character != answerTmpList[i][j])
                     {
                         find = false;
                         break;
@@ -260,7 +260,7 @@ namespace WordTown.EditorScene
                 for (int j = 0; j < ansLen; j++)
                 {
                     // Row index grows upward here, so Up means increasing Y.
-                    if (posY >= 12 || null == CellArray[posX, posY] || CellArray[posX, posY].Character != answerTmpList[i][j])
+                    if (posY >= ConfigData.MAX_ROW_CELL_COUNT_I || null == CellArray[posX, posY] || CellArray[posX, posY].Character != answerTmpList[i][j])
                     {
                         find = false;
                         break;
@@ -384,35 +384,35 @@ namespace WordTown.EditorScene
                 {
                     posX = selectedList[i].PosX;
                     posY = selectedList[i].PosY;
-                    string ss = i + ">";
+                    string moveLog = i + ">";
                     // Moves every tile above the hole down one row until the first gap; the slot
                     // left behind at the top of the stack is nulled at that gap.
-                    for (int j = posY + 1; j < 12; j++)
+                    for (int j = posY + 1; j < ConfigData.MAX_ROW_CELL_COUNT_I; j++)
                     {
-                        ss += "\n" + j + "<>";
+                        moveLog += "\n" + j + "<>";
                         if (CellArray[posX, j] == null)
                         {
-                            ss += "(" + posX + "," + j + ") == null<>";
+                            moveLog += "(" + posX + "," + j + ") == null<>";
                             CellArray[posX, j - 1] = null;
-                            ss += "(" + posX + "," + (j - 1) + ") to null<>";
-                            Log.Info(ss);
+                            moveLog += "(" + posX + "," + (j - 1) + ") to null<>";
+                            Log.Info(moveLog);
                             break;
                         }
-                        ss += "ori = " + CellArray[posX, j] + "<>";
+                        moveLog += "ori = " + CellArray[posX, j] + "<>";
                         CellArray[posX, j].PosY--;
-                        ss += "pos = " + new Vector3(mapConfig.ColumnPosArray[posX], mapConfig.RowPosArray[j - 1]) + "<>";
+                        moveLog += "pos = " + new Vector3(mapConfig.ColumnPosArray[posX], mapConfig.RowPosArray[j - 1]) + "<>";
                         CellArray[posX, j].RectTrans.localPosition = new Vector3(mapConfig.ColumnPosArray[posX], mapConfig.RowPosArray[j - 1]);
-                        ss += "to = (" + posX + "," + (j - 1) + ") <>";
+                        moveLog += "to = (" + posX + "," + (j - 1) + ") <>";
 
                         CellArray[posX, j - 1] = CellArray[posX, j];
                     }
 
                     // If the stack reached row 11, the loop ended without a gap, so the top slot
                     // still holds a moved tile and is cleared here.
-                    if (CellArray[posX, 11] != null)
+                    if (CellArray[posX, ConfigData.MAX_ROW_CELL_COUNT_I - 1] != null)
                     {
-                        CellArray[posX, 11] = null;
-                        Log.Info(ss);
+                        CellArray[posX, ConfigData.MAX_ROW_CELL_COUNT_I - 1] = null;
+                        Log.Info(moveLog);
                     }
                     GameObject.DestroyImmediate(selectedList[i].gameObject);
                 }
@@ -429,7 +429,7 @@ namespace WordTown.EditorScene
                 {
                     GameObject.DestroyImmediate(selectedList[i].gameObject);
                 }
-                for (i = posY + 1; i < 12; i++)
+                for (i = posY + 1; i < ConfigData.MAX_ROW_CELL_COUNT_I; i++)
                 {
                     if (CellArray[posX, i] == null)
                     {
@@ -465,9 +465,9 @@ namespace WordTown.EditorScene
             // Scans columns left to right and rows bottom to top and clears the first word found;
             // returns an empty string when none is found.
             FindAnswer retAnswer = null;
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < ConfigData.MAX_COLUMN_CELL_COUNT_I; i++)
             {
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < ConfigData.MAX_ROW_CELL_COUNT_I; j++)
                 {
                     retAnswer = GetNextAnswer(i, j);
                     if (retAnswer != null)
@@ -520,13 +520,13 @@ namespace WordTown.EditorScene
             {
                 nextX = 0;
             }
-            else if (posX > mapConfig.ColumnPosArray[mapConfig.RowCount - 1])
+            else if (posX > mapConfig.ColumnPosArray[mapConfig.ColumnCount - 1])
             {
-                nextX = mapConfig.RowCount - 1;
+                nextX = mapConfig.ColumnCount - 1;
             }
             else
             {
-                for (nextX = 1; nextX < mapConfig.RowCount; nextX++)
+                for (nextX = 1; nextX < mapConfig.ColumnCount; nextX++)
                 {
                     if (posX > mapConfig.ColumnPosArray[nextX - 1] && posX < mapConfig.ColumnPosArray[nextX])
                     {
@@ -540,13 +540,13 @@ namespace WordTown.EditorScene
             {
                 nextY = 0;
             }
-            else if (posY > mapConfig.RowPosArray[11])
+            else if (posY > mapConfig.RowPosArray[ConfigData.MAX_ROW_CELL_COUNT_I - 1])
             {
-                nextY = 11;
+                nextY = ConfigData.MAX_ROW_CELL_COUNT_I - 1;
             }
             else
             {
-                for (nextY = 1; nextY < 12; nextY++)
+                for (nextY = 1; nextY < ConfigData.MAX_ROW_CELL_COUNT_I; nextY++)
                 {
                     if (posY > mapConfig.RowPosArray[nextY - 1] && posY < mapConfig.RowPosArray[nextY])
                     {
@@ -732,32 +732,32 @@ namespace WordTown.EditorScene
                         {
                             int posX = selectedList[i].PosX;
                             int posY = selectedList[i].PosY;
-                            string ss = i + ">";
-                            for (int j = posY + 1; j < 12; j++)
+                            string moveLog = i + ">";
+                            for (int j = posY + 1; j < ConfigData.MAX_ROW_CELL_COUNT_I; j++)
                             {
-                                ss += "\n" + j + "<>";
+                                moveLog += "\n" + j + "<>";
                                 EditorCell tempCell = CellArray[posX, j];
                                 if (tempCell == null)
                                 {
-                                    ss += "(" + posX + "," + j + ") == null<>";
+                                    moveLog += "(" + posX + "," + j + ") == null<>";
                                     CellArray[posX, j - 1] = null;
-                                    ss += "(" + posX + "," + (j - 1) + ") to null<>";
-                                    Log.Info(ss);
+                                    moveLog += "(" + posX + "," + (j - 1) + ") to null<>";
+                                    Log.Info(moveLog);
                                     break;
                                 }
-                                ss += "ori = " + tempCell + "<>";
+                                moveLog += "ori = " + tempCell + "<>";
                                 tempCell.PosY--;
-                                ss += "pos = " + new Vector3(mapConfig.ColumnPosArray[posX], mapConfig.RowPosArray[j - 1]) + "<>";
+                                moveLog += "pos = " + new Vector3(mapConfig.ColumnPosArray[posX], mapConfig.RowPosArray[j - 1]) + "<>";
                                 tempCell.RectTrans.localPosition = new Vector3(mapConfig.ColumnPosArray[posX], mapConfig.RowPosArray[j - 1]);
-                                ss += "to = (" + posX + "," + (j - 1) + ") <>";
+                                moveLog += "to = (" + posX + "," + (j - 1) + ") <>";
 
                                 CellArray[posX, j - 1] = CellArray[posX, j];
                             }
 
-                            if (CellArray[posX, 11] != null)
+                            if (CellArray[posX, ConfigData.MAX_ROW_CELL_COUNT_I - 1] != null)
                             {
-                                CellArray[posX, 11] = null;
-                                Log.Info(ss);
+                                CellArray[posX, ConfigData.MAX_ROW_CELL_COUNT_I - 1] = null;
+                                Log.Info(moveLog);
                             }
                             GameObject.DestroyImmediate(selectedList[i].gameObject);
                         }
@@ -773,7 +773,7 @@ namespace WordTown.EditorScene
                             selectedList[i].gameObject.SetActive(false);
                         }
                         // Same downward shift as in RemoveAnswer, by the word length.
-                        for (i = posY + 1; i < 12; i++)
+                        for (i = posY + 1; i < ConfigData.MAX_ROW_CELL_COUNT_I; i++)
                         {
                             if (CellArray[posX, i] == null)
                             {
@@ -836,7 +836,7 @@ namespace WordTown.EditorScene
                     }
                     // Copies the column upward until its first gap, so the tiles in each column
                     // must stay packed from row 0.
-                    for (int j = 0; j < 12; j++)
+                    for (int j = 0; j < ConfigData.MAX_ROW_CELL_COUNT_I; j++)
                     {
                         if (CellArray[i, j] == null)
                         {
@@ -850,7 +850,7 @@ namespace WordTown.EditorScene
                 }
             }
             k = 0;
-            for (int i = middleX + 1; i < 9; i++)
+            for (int i = middleX + 1; i < ConfigData.MAX_COLUMN_CELL_COUNT_I; i++)
             {
                 if (CellArray[i, 0] == null)
                 {
@@ -862,7 +862,7 @@ namespace WordTown.EditorScene
                     {
                         continue;
                     }
-                    for (int j = 0; j < 12; j++)
+                    for (int j = 0; j < ConfigData.MAX_ROW_CELL_COUNT_I; j++)
                     {
                         if (CellArray[i, j] == null)
                         {

@@ -68,7 +68,7 @@ namespace WordTown.Manager
                 LocalSQLite3Operate.CreateTable<PropLocalData>(true);
                 LocalSQLite3Operate.CreateTable<PlayerPrefsData>(true);
                 LocalSQLite3Operate.InsertT<PlayerPrefsData>(new PlayerPrefsData("IsFirstPlay").SetBool(true));
-                LocalSQLite3Operate.InsertT<PlayerPrefsData>(new PlayerPrefsData("InstallApkTime").SetString(System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
+                LocalSQLite3Operate.InsertT<PlayerPrefsData>(new PlayerPrefsData("InstallApkTime").SetString(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
 
                 LocalSQLite3Operate.CreateTable<LevelLocalData>(true);
                 LocalSQLite3Operate.CreateTable<DiscountLocalData>(true);
@@ -115,21 +115,21 @@ namespace WordTown.Manager
                 using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
                 using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
                 {
-                    string ScreenSize = jo.Call<int>("getDeviceHeight") + "x" + jo.Call<int>("getDeviceWidth");
+                    string screenSize = jo.Call<int>("getDeviceHeight") + "x" + jo.Call<int>("getDeviceWidth");
                     string appVersion = jo.Call<string>("getVersion");
                     string brand = jo.Call<string>("getPhoneBrand");
                     string model = jo.Call<string>("getPhoneModel");
                     string level = jo.Call<int>("getBuildLevel").ToString();
                     string version = jo.Call<string>("getBuildVersion");
                     string country = jo.Call<string>("getCountry");
-                    SetString("ScreenSize", ScreenSize);
+                    SetString("ScreenSize", screenSize);
                     SetString("AppVersion", appVersion);
                     SetString("DeviceBrand", brand);
                     SetString("DeviceModel", model);
                     SetString("BuildLevel", level);
                     SetString("BuildVersion", version);
                     SetString("UserCountry", country);
-                    Log.Info("GetDeviceInfo :\nScreen = " + ScreenSize +
+                    Log.Info("GetDeviceInfo :\nScreen = " + screenSize +
                         "\nappVersion = " + appVersion +
                         "\nbrand = " + brand +
                         "\nmodel = " + model +
@@ -156,9 +156,9 @@ namespace WordTown.Manager
             return LocalSQLite3Operate.ValueExists<PlayerPrefsData>(InKey) ? LocalSQLite3Operate.SelectTbyId<PlayerPrefsData>(InKey).GetInt() : InDefaultValue;
         }
 
-        public void AddInt(string InKey, int InDefaultValue = 1)
+        public void AddInt(string InKey, int InIncrement = 1)
         {
-            LocalSQLite3Operate.UpdateOrInsert<PlayerPrefsData>(new PlayerPrefsData(InKey).SetInt(GetInt(InKey) + InDefaultValue));
+            LocalSQLite3Operate.UpdateOrInsert<PlayerPrefsData>(new PlayerPrefsData(InKey).SetInt(GetInt(InKey) + InIncrement));
         }
 
         public void SetString(string InKey, string InValue)
@@ -220,8 +220,8 @@ namespace WordTown.Manager
         /// <returns></returns>
         public string SelectDescribeById(int InId)
         {
-            var syncBase = ConfigSQLite3Operate.SelectTbyId<SQLite3TableDataTmp.DescribeConfigEN>(InId);
-            return syncBase == null ? string.Empty : syncBase.Describe;
+            var describeConfig = ConfigSQLite3Operate.SelectTbyId<SQLite3TableDataTmp.DescribeConfigEN>(InId);
+            return describeConfig == null ? string.Empty : describeConfig.Describe;
         }
         #endregion
 
@@ -259,7 +259,7 @@ namespace WordTown.Manager
         /// <param name="InExtraWord"></param>
         /// <param name="InRewardGold"></param>
         /// <returns></returns>
-        public LevelLocalData GetLeveLocalData(int InLevelId, string[] InExtraWord, int InRewardGold)
+        public LevelLocalData GetLevelLocalData(int InLevelId, string[] InExtraWord, int InRewardGold)
         {
             if (LocalSQLite3Operate.ValueExists<LevelLocalData>(InLevelId))
             {
