@@ -57,7 +57,7 @@ namespace WordTown.SceneController
         {
             if ((object)uiGame != null)
             {
-                uiGame.UnRegisterAllUiCLosedEvent();
+                uiGame.UnRegisterAllUiClosedEvent();
             }
         }
 

@@ -76,7 +76,7 @@ namespace WordTown.UI
         #region Toast
         private Image toastImg;
         private Text toastText;
-        private Framework.Timer.TimerTrigger timerTrigger;
+        private TimerTrigger timerTrigger;
         #endregion
 
         #region Prop
@@ -109,12 +109,12 @@ namespace WordTown.UI
 
             levelText = trans.Find("Level/Dynamic").GetComponent<Text>();
             #region Extra Word
-            Transform tmpTrans = trans.Find("ExtraWord/root");
-            extraGameObj = tmpTrans.parent.gameObject;
-            extraImg = tmpTrans.Find("Fg").GetComponent<Image>();
-            extraBtn = tmpTrans.Find("ExtraWord_bg").GetComponent<Button>();
-            ExtraPos = tmpTrans.parent.localPosition;
-            extraAnim = tmpTrans.GetComponent<Animator>();
+            Transform extraRoot = trans.Find("ExtraWord/root");
+            extraGameObj = extraRoot.parent.gameObject;
+            extraImg = extraRoot.Find("Fg").GetComponent<Image>();
+            extraBtn = extraRoot.Find("ExtraWord_bg").GetComponent<Button>();
+            ExtraPos = extraRoot.parent.localPosition;
+            extraAnim = extraRoot.GetComponent<Animator>();
             #endregion
 
             #region Shadow
@@ -139,11 +139,11 @@ namespace WordTown.UI
 
             extraBtn.onClick.AddListener(() =>
             {
-                UiExtraWord uiEw =
+                UiExtraWord uiExtraWord =
                     (UiExtraWord)MonoSingleton<UiController>.Instance.OpenUI(UiController.CommonUiName.ExtraWord);
                 // Passes the progress past the config minimum over the round size. Example: count 12,
                 // MinWordNum 10, WordNum 5 gives 0.4.
-                uiEw.Init(this, (extraWordCount - ExtraWordCfg.MinWordNum)/ExtraWordCfg.WordNum);
+                uiExtraWord.Init(this, (extraWordCount - ExtraWordCfg.MinWordNum)/ExtraWordCfg.WordNum);
             });
 
             #region Interjection
@@ -242,7 +242,7 @@ namespace WordTown.UI
             }
         }
 
-        public void UnRegisterAllUiCLosedEvent()
+        public void UnRegisterAllUiClosedEvent()
         {
             if (MonoSingleton<UiController>.IsInstanceUseful)
             {
@@ -509,11 +509,11 @@ namespace WordTown.UI
 
         public bool OnAnswerEliminatedState { get; private set; }
 
-        public void OnAnswerEliminated(int InContinueTime)
+        public void OnAnswerEliminated(int InComboCount)
         {
             // Combos below StartInterjectionIndex show no praise. Example: a combo of 2 gives
             // index 0, Good; 9 is clamped to 5, Incredible.
-            int index = InContinueTime - StartInterjectionIndex;
+            int index = InComboCount - StartInterjectionIndex;
             if (index > -1)
             {
                 OnAnswerEliminatedState = true;
@@ -606,7 +606,7 @@ namespace WordTown.UI
         {
             // Fill is progress past the config minimum over the round size. Example: count 12,
             // MinWordNum 10, WordNum 5 gives 0.4.
-            extraImg.fillAmount = (extraWordCount - ExtraWordCfg.MinWordNum) / (float)ExtraWordCfg.WordNum;
+            extraImg.fillAmount = (extraWordCount - ExtraWordCfg.MinWordNum) / ExtraWordCfg.WordNum;
             // Treated as full only when fill is at least 1 within float epsilon; a full bar already
             // waiting on its timer pays once.
             if (1 - extraImg.fillAmount < float.Epsilon && timerTrigger == null)
@@ -649,10 +649,10 @@ namespace WordTown.UI
             // Fades both the toast image and the text from alpha 1 to 0 over 2.2 seconds.
             toastTweener = DOTween.To(
                     new DOSetter<float>(
-                        (InX) =>
+                        (InAlpha) =>
                         {
-                            toastImg.color = new Color(1, 1, 1, InX);
-                            toastText.color = new Color(1, 1, 1, InX);
+                            toastImg.color = new Color(1, 1, 1, InAlpha);
+                            toastText.color = new Color(1, 1, 1, InAlpha);
                         }),
                     1, 0, 2.2f);
         }

@@ -102,12 +102,11 @@ namespace WordTown.UI
                     BQAnalyReport.PutUserGuide(0);
                     if (text0GameObj.activeSelf) text0GameObj.SetActive(false);
                     if (!text1GameObj.activeSelf) text1GameObj.SetActive(true);
-                    // Despite the variable name, this holds the pear slot's rect, with the same
-                    // x/y/z/w layout as above.
-                    var appleRect = controller.GetPearRect();
+                    // This holds the pear slot's rect, with the same x/y/z/w layout as above.
+                    var pearRect = controller.GetPearRect();
                     var topBottomSize = new Vector2(Screen.width, Screen.height);
                     topShadow.sizeDelta = bottomShadow.sizeDelta = topBottomSize;
-                    var midHeight = appleRect.x - appleRect.y;
+                    var midHeight = pearRect.x - pearRect.y;
 
                     var leftRightSize = new Vector2(Screen.width, midHeight);
                     leftShadow.sizeDelta = rightShadow.sizeDelta = leftRightSize;
@@ -115,12 +114,12 @@ namespace WordTown.UI
                     midHeight /= 2;
                     // The hand sits at the horizontal middle of the pear slot, nudged right by a
                     // quarter of the half height.
-                    handTrans.localPosition = new Vector3((appleRect.z + appleRect.w) / 2 + midHeight / 4, appleRect.y);
+                    handTrans.localPosition = new Vector3((pearRect.z + pearRect.w) / 2 + midHeight / 4, pearRect.y);
                     handAnim.SetTrigger("Pear");
-                    topShadow.localPosition = new Vector3(0, appleRect.x, 0);
-                    bottomShadow.localPosition = new Vector3(0, appleRect.y, 0);
-                    leftShadow.localPosition = new Vector3(appleRect.z, appleRect.x - midHeight, 0);
-                    rightShadow.localPosition = new Vector3(appleRect.w, appleRect.x - midHeight, 0);
+                    topShadow.localPosition = new Vector3(0, pearRect.x, 0);
+                    bottomShadow.localPosition = new Vector3(0, pearRect.y, 0);
+                    leftShadow.localPosition = new Vector3(pearRect.z, pearRect.x - midHeight, 0);
+                    rightShadow.localPosition = new Vector3(pearRect.w, pearRect.x - midHeight, 0);
                 }
                 else
                 {

@@ -17,7 +17,7 @@ namespace WordTown.UI
     public class UiGuideStep2 : UiBase
     {
         private Transform trans;
-        private UiPropItem propmptItem;
+        private UiPropItem promptItem;
 
         private const int GUIDE_PROP_ID = 10002;
         protected override void OnInitUI()
@@ -25,8 +25,8 @@ namespace WordTown.UI
 
             trans = transform;
             var promptBtn = trans.Find("Prompt").GetComponent<Button>();
-            // propmptItem is set in Init, so Init must run before the prompt button is pressed.
-            promptBtn.onClick.AddListener(() => { propmptItem.UseProp(); });
+            // promptItem is set in Init, so Init must run before the prompt button is pressed.
+            promptBtn.onClick.AddListener(() => { promptItem.UseProp(); });
         }
 
         protected override void OnWillOpenUI()
@@ -47,7 +47,7 @@ namespace WordTown.UI
             if (DataManager.Player.GetPropCount(GUIDE_PROP_ID) == 0)
                 DataManager.Player.AddProp(GUIDE_PROP_ID, 1);
             InUiGame.ShowProp(new int[] { GUIDE_PROP_ID });
-            propmptItem = InUiGame.GetPropItem(GUIDE_PROP_ID);
+            promptItem = InUiGame.GetPropItem(GUIDE_PROP_ID);
             // Declaring the delegate first lets the lambda unregister itself by the same
             // reference.
             Action onPropUsed = null;
@@ -55,15 +55,15 @@ namespace WordTown.UI
             {
                 BQAnalyReport.PutUserGuide(5);
                 UiController.Instance.CloseUI("GuideStep2");
-                propmptItem.UnRegisterPropUsedAction(onPropUsed);
-                UiController.Instance.FlyGold(propmptItem.RectTrans.position, 300);
+                promptItem.UnRegisterPropUsedAction(onPropUsed);
+                UiController.Instance.FlyGold(promptItem.RectTrans.position, 300);
                 // The timer has a null owner, so it still fires after this UI has been closed.
                 new Framework.Timer.TimerTrigger(1.5f, () =>
                 {
                     ((UiGuideCommon)UiController.Instance.OpenUI("GuideCommon")).Init(20036, -1);
                 }, null).Run();
             };
-            propmptItem.RegisterPropUsedAction(onPropUsed);
+            promptItem.RegisterPropUsedAction(onPropUsed);
         }
 
         protected override void OnUiClosed()

@@ -37,7 +37,7 @@ namespace WordTown.UI
         {
             goldText.text = DataManager.Player.GetBalance().ToString();
             // Prop 10010 is treated as the coin balance, so the text follows every change to it.
-            DataManager.Player.RegisterPropCountChanged(10010, (InOldValue, InCurrentValue) =>
+            DataManager.Player.RegisterPropCountChanged(ConfigData.GOLD_ID, (InOldValue, InCurrentValue) =>
             {
                 goldText.text = InCurrentValue.ToString();
             });

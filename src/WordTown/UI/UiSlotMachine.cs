@@ -80,9 +80,9 @@ namespace WordTown.UI
                     StartCoroutine(DoMoveSlot());
                 });
             });
-            Transform transform2 = trans.Find("Buy/Spin");
-            goldText = transform2.Find("Text").GetComponent<Text>();
-            transform2.GetComponent<Button>().onClick.AddListener(delegate
+            Transform buySpinTrans = trans.Find("Buy/Spin");
+            goldText = buySpinTrans.Find("Text").GetComponent<Text>();
+            buySpinTrans.GetComponent<Button>().onClick.AddListener(delegate
             {
                 // Buys a spin item at the price read in Init and uses it at once; Init must run
                 // before this is tapped or slotItem is null.
@@ -96,7 +96,7 @@ namespace WordTown.UI
             UnityAction receiveRewardAction = delegate
             {
                 // This prop id is paid out as flying gold rather than as a prop.
-                if (slotArrayCfg[rewardIndex].PropId == 10010)
+                if (slotArrayCfg[rewardIndex].PropId == ConfigData.GOLD_ID)
                 {
                     UiController.Instance.FlyGold(rewardPropGameObj.transform.localPosition, slotArrayCfg[rewardIndex].PropNum, InIsLocalPos: true);
                 }
@@ -141,7 +141,7 @@ namespace WordTown.UI
         {
             // Levels wrap every 40000 before matching a band, e.g. level 40005 selects the band
             // for 5.
-            int num = DataManager.Player.CurrentLevel % 40000;
+            int wrappedLevel = DataManager.Player.CurrentLevel % 40000;
             slotArrayCfg = Singleton<DataManager>.Instance.SelectConfigArrayT<SlotMachineConfig>(new string[2]
             {
                 "MinLevel",
@@ -152,48 +152,48 @@ namespace WordTown.UI
                 ">"
             }, new object[2]
             {
-                num,
-                num
+                wrappedLevel,
+                wrappedLevel
             }, new string[1]
             {
                 "AND"
             });
             rewardItemCount = slotArrayCfg.Length;
-            int num2 = 0;
+            int probabilitySum = 0;
             // Roll in 1..100 against cumulative Probability; rewardIndex is the row whose share of
             // the running total holds the roll, e.g. weights 30,30,40 with roll 65 give index 2.
-            int num3 = UnityEngine.Random.Range(1, 101);
-            Dictionary<int, Transform> dictionary = new Dictionary<int, Transform>(rewardItemCount);
+            int roll = UnityEngine.Random.Range(1, 101);
+            Dictionary<int, Transform> propIconDict = new Dictionary<int, Transform>(rewardItemCount);
             for (int i = 0; i < rewardItemCount; i++)
             {
                 // Each distinct prop gets one pooled icon instance, so duplicate rows share an
                 // icon.
-                if (!dictionary.ContainsKey(slotArrayCfg[i].PropId))
+                if (!propIconDict.ContainsKey(slotArrayCfg[i].PropId))
                 {
-                    Transform transform = Singleton<ResourcesManager>.Instance.LoadPrefab("UI/Prefabs/Prop/" + slotArrayCfg[i].PropId).transform;
-                    Transform transform2 = transform.Find("Discount/Text");
-                    if (null != transform2)
+                    Transform propIcon = Singleton<ResourcesManager>.Instance.LoadPrefab("UI/Prefabs/Prop/" + slotArrayCfg[i].PropId).transform;
+                    Transform discountTextTrans = propIcon.Find("Discount/Text");
+                    if (null != discountTextTrans)
                     {
-                        transform2.GetComponent<Text>().text = Singleton<DataManager>.Instance.SelectConfigById<PropConfig>(slotArrayCfg[i].PropId).Value.ToString();
+                        discountTextTrans.GetComponent<Text>().text = Singleton<DataManager>.Instance.SelectConfigById<PropConfig>(slotArrayCfg[i].PropId).Value.ToString();
                     }
-                    UGUIUtility.SetCusParent(transform, poolTrans);
-                    dictionary.Add(slotArrayCfg[i].PropId, transform);
+                    UGUIUtility.SetCusParent(propIcon, poolTrans);
+                    propIconDict.Add(slotArrayCfg[i].PropId, propIcon);
                 }
-                num2 += slotArrayCfg[i].Probability;
-                if (num3 <= num2 && num3 > num2 - slotArrayCfg[i].Probability)
+                probabilitySum += slotArrayCfg[i].Probability;
+                if (roll <= probabilitySum && roll > probabilitySum - slotArrayCfg[i].Probability)
                 {
                     rewardIndex = i;
                 }
             }
             // Reused as a spin-length factor from here on, not a row count.
             rewardItemCount /= 3;
-            int count = dictionary.Count;
+            int count = propIconDict.Count;
             slotItemTrans = new Transform[count];
-            int num4 = 0;
-            foreach(KeyValuePair<int, Transform> keyValuePair in dictionary)
+            int iconIndex = 0;
+            foreach(KeyValuePair<int, Transform> iconPair in propIconDict)
             {
-                slotItemTrans[num4] = keyValuePair.Value;
-                num4++;
+                slotItemTrans[iconIndex] = iconPair.Value;
+                iconIndex++;
             }
             for (int j = 0; j < SLOT_ITEM_COUNT_I; j++)
             {
@@ -271,13 +271,13 @@ namespace WordTown.UI
             // Step count grows with band size and reward index, e.g. 9 rows with reward 4: 3*4-1+1
             // = 12 steps.
             int round = rewardItemCount * 4 - 1 + rewardIndex / 3;
-            float num = round / 3.8f;
+            float fastestStep = round / 3.8f;
             for (int j = 0; j < round; j++)
             {
                 // Step time is a parabola whose minimum sits near round/3.8, so the reels speed up
                 // and then slow down; the 0.001 keeps each step above zero.
-                float time = 0.0002f * (j - num) * (j - num) + 0.001f;
-                for (int i = 0; i < 4; i++)
+                float time = 0.0002f * (j - fastestStep) * (j - fastestStep) + 0.001f;
+                for (int i = 0; i < SLOT_ITEM_COUNT_I; i++)
                 {
                     float y = slotItemRoot[i].localPosition.y;
                     // A slot past the top (after reaching 500) wraps to -500 and gets the next

@@ -44,7 +44,7 @@ namespace WordTown.UIController
         private int[] uiLayer;                  // UI Layer
         // Ui Shadow ==============================================
         private RectTransform[] shadowRectTrans;// UI Shadow
-        private int[] shadowTime;               // Number of show shadow
+        private int[] shadowCount;              // Number of show shadow
         private bool[] shadowState;             // Show shadow
         private Canvas uiMainCanvas;
         private Canvas uiShadowCanvas;
@@ -57,10 +57,10 @@ namespace WordTown.UIController
         private UnityAction<string, UiBase> onUiClosed; // UI 关闭事件.
         private UnityAction onAllUiClosed;              // 所有 UI 关闭事件.
 
-        // UI 打开.
-        private readonly Vector3 openScale = new Vector3(0.1f, 0.1f, 0.1f);
-        // UI 关闭.
-        private readonly Vector3 closeScale = new Vector3(1.0f, 1.0f, 1.0f);
+        // UI 打开前, 关闭后.
+        private readonly Vector3 shrunkScale = new Vector3(0.1f, 0.1f, 0.1f);
+        // UI 打开后.
+        private readonly Vector3 fullScale = new Vector3(1.0f, 1.0f, 1.0f);
 
         private readonly float openDuration = 0.5f;      // 打开动画时长. 单位:秒
 
@@ -72,7 +72,7 @@ namespace WordTown.UIController
         private readonly float animTime = 0.8f;      // 获取动画时长. 单位:秒
         
         // 透明阴影 (用于 UI 打开和关闭动画播放过程中, 降低用户操作).
-        private int transparentShadowTime;
+        private int transparentShadowCount;
         private bool transparentShadowState;
 
         public void RegisterUiOpenedEvent(UnityAction<string, UiBase> InUnityAction)
@@ -137,7 +137,7 @@ namespace WordTown.UIController
             // The Unity layers must be defined with these names; NameToLayer returns -1 otherwise.
             uiLayer = new int[LAYER_COUNT_I] { LayerMask.NameToLayer("BottomLayer"), LayerMask.NameToLayer("MiddleLayer"), LayerMask.NameToLayer("TopLayer") };
             shadowRectTrans = new RectTransform[LAYER_COUNT_I] { uiPoolRoot[0].Find("Shadow").GetComponent<RectTransform>(), uiPoolRoot[1].Find("Shadow").GetComponent<RectTransform>(), uiPoolRoot[2].Find("Shadow").GetComponent<RectTransform>() };
-            shadowTime = new int[LAYER_COUNT_I] { 0, 0, 0 };
+            shadowCount = new int[LAYER_COUNT_I] { 0, 0, 0 };
             shadowState = new bool[LAYER_COUNT_I] { false, false, false };
             openingUI = new UiPoolItem[LAYER_COUNT_I];
             
@@ -193,10 +193,10 @@ namespace WordTown.UIController
                 // throws an index error.
                 poolItem = new UiPoolItem(InUiName, uiLayerConfig, uiPoolRoot[uiLayerConfig.Layer], uiLayer[uiLayerConfig.Layer]);
                 poolItem.BaseController.InitUI();
-                // A pooled window waits at openScale (0.1) so the open tween can grow it to
-                // closeScale (1.0); the close tween shrinks it back to 0.1, so a window reused
+                // A pooled window waits at shrunkScale (0.1) so the open tween can grow it to
+                // fullScale (1.0); the close tween shrinks it back to 0.1, so a window reused
                 // from the pool starts small again.
-                poolItem.UiTrans.localScale = this.openScale;
+                poolItem.UiTrans.localScale = this.shrunkScale;
                 uiPool.Add(InUiName, poolItem);
             }
 
@@ -238,7 +238,7 @@ namespace WordTown.UIController
                 if (poolItem.UiLayerCfg.IsPlayAnim)
                 {
                     poolItem.UiTrans.SetCusParent(uiRoot[layer], false, false, true);
-                    poolItem.UiTrans.DOScale(this.closeScale, openDuration).OnComplete(() =>
+                    poolItem.UiTrans.DOScale(this.fullScale, openDuration).OnComplete(() =>
                     {
                         poolItem.BaseController.OpenUI();
 
@@ -303,7 +303,7 @@ namespace WordTown.UIController
 
                         // 播放 UI 动画时, 每层每次只允许 1 个 UI 的动画
                         isUiAnimPlaying[layer] = true;
-                        poolItem.UiTrans.DOScale(openScale, closeDuration).OnComplete(() =>
+                        poolItem.UiTrans.DOScale(shrunkScale, closeDuration).OnComplete(() =>
                         {
                             isUiAnimPlaying[layer] = false;
 
@@ -409,9 +409,9 @@ namespace WordTown.UIController
             // Reference count per layer: each open that shows a shadow adds 1 and its close
             // subtracts 1. The backdrop stays up until the count returns to 0, e.g. two opens and
             // one close still show it.
-            this.shadowTime[InLayer] += InActive ? 1 : -1;
+            this.shadowCount[InLayer] += InActive ? 1 : -1;
 
-            if (0 == this.shadowTime[InLayer])
+            if (0 == this.shadowCount[InLayer])
             {
                 if (this.shadowState[InLayer])
                 {
@@ -452,9 +452,9 @@ namespace WordTown.UIController
             // Same counting as the layer shadow: calls with true and false must pair up, or input
             // stays blocked or the count goes negative. For example, open plus close gives +1 +1
             // -1 -1 = 0, which hides it.
-            transparentShadowTime += InActive ? 1 : -1;
+            transparentShadowCount += InActive ? 1 : -1;
 
-            if (0 == transparentShadowTime)
+            if (0 == transparentShadowCount)
             {
                 if (transparentShadowState)
                 {
@@ -522,13 +522,13 @@ namespace WordTown.UIController
             flyingCount++;
             // Ids above 10004 are moved down by 5 to pick the prefab and the game's counter slot,
             // e.g. 10010 becomes 10005. The unshifted id is still the one credited to the player.
-            int propIndex = InPropId > 10004 ? InPropId - 5 : InPropId;
+            int iconPropId = InPropId > 10004 ? InPropId - 5 : InPropId;
 
             var uiGame = FindObjectOfType<UiGame>();
             // With no UiGame in the scene, the item flies to world origin.
-            Vector3 target = null == uiGame ? Vector3.zero : uiGame.GetPropItem(propIndex).GetIconPos(false);
+            Vector3 target = null == uiGame ? Vector3.zero : uiGame.GetPropItem(iconPropId).GetIconPos(false);
 
-            Transform propTrans = ResourcesManager.Instance.LoadPrefab($"UI/Prefabs/Prop/{propIndex}", uiRoot[2], true).transform;
+            Transform propTrans = ResourcesManager.Instance.LoadPrefab($"UI/Prefabs/Prop/{iconPropId}", uiRoot[2], true).transform;
             if (InIsLocalPos)
                 propTrans.localPosition = InPos;
             else
