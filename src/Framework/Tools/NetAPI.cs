@@ -18,7 +18,7 @@ namespace Framework.Tools
 
         public IEnumerator PostWWWForm(string InUrl, WWWForm InFormData, UnityAction<string, Dictionary<string, string>> InResponseAction, UnityAction<string> InErrorAction)
         {
-            using (UnityEngine.WWW www = new UnityEngine.WWW(InUrl, InFormData))
+            using (WWW www = new WWW(InUrl, InFormData))
             {
                 yield return www;
                 // A null or empty error counts as success. Either callback may be null and is then

@@ -11,26 +11,26 @@ namespace Framework.Tools
         /// </summary>
         public static int[] GetIndexes(int InCount, int InRange)
         {
-            int[] array = new int[InCount];
-            int num = 0;
+            int[] indexes = new int[InCount];
+            int foundCount = 0;
             while (true)
             {
                 // The upper bound is exclusive for ints. Duplicates are rejected and drawn again.
-                int num2 = Random.Range(0, InRange);
-                bool flag = true;
-                for (int i = 0; i < num; i++)
+                int candidate = Random.Range(0, InRange);
+                bool isNew = true;
+                for (int i = 0; i < foundCount; i++)
                 {
-                    if (array[i] == num2)
+                    if (indexes[i] == candidate)
                     {
-                        flag = false;
+                        isNew = false;
                         break;
                     }
                 }
-                if (flag)
+                if (isNew)
                 {
-                    array[num] = num2;
-                    num++;
-                    if (num == InCount)
+                    indexes[foundCount] = candidate;
+                    foundCount++;
+                    if (foundCount == InCount)
                     {
                         break;
                     }
@@ -41,15 +41,15 @@ namespace Framework.Tools
             {
                 for (int k = j + 1; k < InCount; k++)
                 {
-                    if (array[k] < array[j])
+                    if (indexes[k] < indexes[j])
                     {
-                        int num3 = array[k];
-                        array[k] = array[j];
-                        array[j] = num3;
+                        int swap = indexes[k];
+                        indexes[k] = indexes[j];
+                        indexes[j] = swap;
                     }
                 }
             }
-            return array;
+            return indexes;
         }
     }
 }

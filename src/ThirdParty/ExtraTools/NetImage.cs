@@ -28,7 +28,7 @@ namespace ThirdParty.ExtraTools
             base.Awake();
             // Cache folder for chapter images. It is created here so later File.WriteAllBytes
             // calls find it.
-            localImgPath = UnityEngine.Application.persistentDataPath + "/ChapterBackground/";
+            localImgPath = Application.persistentDataPath + "/ChapterBackground/";
             streamingAssetsPath = UnityPath.GetStreamingAssetsPath();
             netImgPath = "http://cdn.example/ChapterBg/";
             if (!Directory.Exists(localImgPath))
@@ -46,8 +46,8 @@ namespace ThirdParty.ExtraTools
         {
             lock (syncObject)
             {
-                int num = InImgNames.Length;
-                for (int i = 0; i < num; i++)
+                int imgCount = InImgNames.Length;
+                for (int i = 0; i < imgCount; i++)
                 {
                     string localPath = Path.Combine(localImgPath, InImgNames[i]);
                     // Only names with no cached file are queued. A name whose earlier download
@@ -70,8 +70,8 @@ namespace ThirdParty.ExtraTools
         {
             lock (syncObject)
             {
-                int num = InImgNames.Length;
-                for (int i = 0; i < num; i++)
+                int imgCount = InImgNames.Length;
+                for (int i = 0; i < imgCount; i++)
                 {
                     string localPath = Path.Combine(localImgPath, InImgNames[i]);
                     if (!File.Exists(localPath))
@@ -96,7 +96,7 @@ namespace ThirdParty.ExtraTools
                 while (netImgInfos.Count > 0)
                 {
                     NetImgInfo info = netImgInfos.Dequeue();
-                    using (UnityEngine.WWW www = new UnityEngine.WWW(info.RemotePath))
+                    using (WWW www = new WWW(info.RemotePath))
                     {
                         yield return www;
                         if (string.IsNullOrEmpty(www.error))
@@ -120,37 +120,37 @@ namespace ThirdParty.ExtraTools
         /// </summary>
         public void LoadLocalImg(Image InImg, string InSpriteName, Vector3 InImgScale, bool InIconOrSprite)
         {
-            string text = Path.Combine(localImgPath, InSpriteName);
-            if (File.Exists(text))
+            string imgPath = Path.Combine(localImgPath, InSpriteName);
+            if (File.Exists(imgPath))
             {
                 // The 2x2 size is only initial. LoadImage resizes the texture to the decoded
                 // image.
-                UnityEngine.Texture2D val = new UnityEngine.Texture2D(2, 2);
-                ImageConversion.LoadImage(val, File.ReadAllBytes(text));
+                Texture2D texture = new Texture2D(2, 2);
+                ImageConversion.LoadImage(texture, File.ReadAllBytes(imgPath));
                 // Pivot at bottom-left. SetNativeSize runs before the scale is applied.
-                InImg.sprite = UnityEngine.Sprite.Create(val, new UnityEngine.Rect(0f, 0f, ((Texture)val).width, ((Texture)val).height), UnityEngine.Vector2.zero);
-                ((Graphic)InImg).SetNativeSize();
-                ((Component)InImg).transform.localScale = InImgScale;
-                BackgroundAdapter component = ((Component)InImg).GetComponent<BackgroundAdapter>();
-                if (null != component)
+                InImg.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
+                InImg.SetNativeSize();
+                InImg.transform.localScale = InImgScale;
+                BackgroundAdapter adapter = InImg.GetComponent<BackgroundAdapter>();
+                if (null != adapter)
                 {
-                    component.Adapter();
+                    adapter.Adapter();
                 }
             }
             else
             {
                 // The default file must already be in the cache folder, otherwise
                 // File.ReadAllBytes throws.
-                text = Path.Combine(localImgPath, InIconOrSprite ? defaultIconName : defaultSpriteName);
-                UnityEngine.Texture2D val2 = new UnityEngine.Texture2D(2, 2);
-                ImageConversion.LoadImage(val2, File.ReadAllBytes(text));
-                InImg.sprite = UnityEngine.Sprite.Create(val2, new UnityEngine.Rect(0f, 0f, ((Texture)val2).width, ((Texture)val2).height), UnityEngine.Vector2.zero);
-                ((Graphic)InImg).SetNativeSize();
-                ((Component)InImg).transform.localScale = InImgScale;
-                BackgroundAdapter component2 = ((Component)InImg).GetComponent<BackgroundAdapter>();
-                if (null != component2)
+                imgPath = Path.Combine(localImgPath, InIconOrSprite ? defaultIconName : defaultSpriteName);
+                Texture2D texture = new Texture2D(2, 2);
+                ImageConversion.LoadImage(texture, File.ReadAllBytes(imgPath));
+                InImg.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
+                InImg.SetNativeSize();
+                InImg.transform.localScale = InImgScale;
+                BackgroundAdapter adapter = InImg.GetComponent<BackgroundAdapter>();
+                if (null != adapter)
                 {
-                    component2.Adapter();
+                    adapter.Adapter();
                 }
                 StartCoroutine(SyncLoadLocalImg(InImg, InSpriteName));
             }
@@ -158,7 +158,7 @@ namespace ThirdParty.ExtraTools
 
         private IEnumerator SyncLoadLocalImg(Image InImg, string InSpriteName)
         {
-            using (UnityEngine.WWW www = new UnityEngine.WWW(Path.Combine(netImgPath, InSpriteName)))
+            using (WWW www = new WWW(Path.Combine(netImgPath, InSpriteName)))
             {
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
@@ -169,15 +169,15 @@ namespace ThirdParty.ExtraTools
                     // The Image may have been destroyed during the download.
                     if (null != InImg)
                     {
-                        UnityEngine.Texture2D val = new UnityEngine.Texture2D(2, 2);
-                        ImageConversion.LoadImage(val, www.bytes);
+                        Texture2D texture = new Texture2D(2, 2);
+                        ImageConversion.LoadImage(texture, www.bytes);
                         // localScale is not changed here, so the scale set by LoadLocalImg stays.
-                        InImg.sprite = UnityEngine.Sprite.Create(val, new UnityEngine.Rect(0f, 0f, ((Texture)val).width, ((Texture)val).height), UnityEngine.Vector2.zero);
-                        ((Graphic)InImg).SetNativeSize();
-                        BackgroundAdapter component = ((Component)InImg).GetComponent<BackgroundAdapter>();
-                        if (null != component)
+                        InImg.sprite = Sprite.Create(texture, new Rect(0f, 0f, texture.width, texture.height), Vector2.zero);
+                        InImg.SetNativeSize();
+                        BackgroundAdapter adapter = InImg.GetComponent<BackgroundAdapter>();
+                        if (null != adapter)
                         {
-                            component.Adapter();
+                            adapter.Adapter();
                         }
                     }
                 }
