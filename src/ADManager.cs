@@ -10,9 +10,9 @@ using WordTown.Manager;
 /// </summary>
 public class ADManager : MonoSingleton<ADManager>
 {
-    private AndroidJavaClass tAndroidJavaClass;
+    private AndroidJavaClass mUnityPlayerClass;
     
-    private AndroidJavaObject tAndroidJavaObject;
+    private AndroidJavaObject mCurrentActivity;
 
     public bool ignoreAdOnce;
     private bool mInitialized;
@@ -21,11 +21,11 @@ public class ADManager : MonoSingleton<ADManager>
 
     public void Init()
     {
-        tAndroidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        tAndroidJavaObject = tAndroidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+        mUnityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        mCurrentActivity = mUnityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
         // The activity must exist when this runs; the calls below go to it. Until Init has run,
         // both ready checks return false.
-        tAndroidJavaObject.Call("InitInterstitial");
+        mCurrentActivity.Call("InitInterstitial");
         if (!HaveRemoveAdsProp())
         {
             Singleton<LevelSuccessInterstitial>.Instance.Init();
@@ -52,7 +52,7 @@ public class ADManager : MonoSingleton<ADManager>
             int tTpVideo = Singleton<DataManager>.Instance.GetInt("TpVideo", 0);
             tTpVideo++;
             Singleton<DataManager>.Instance.SetInt("TpVideo", tTpVideo);
-            tAndroidJavaObject.Call("showInterstitial", "complete");
+            mCurrentActivity.Call("showInterstitial", "complete");
             // Showing an ad pauses the app, so the next resume is told not to show another one.
             ignoreAdOnce = true;
         } else
@@ -68,7 +68,7 @@ public class ADManager : MonoSingleton<ADManager>
             return false;
         }
            
-        return tAndroidJavaObject.Call<bool>("isInterstitialReady", "complete");
+        return mCurrentActivity.Call<bool>("isInterstitialReady", "complete");
     }
 
     public void ShowRewardVideo(System.Action pVideoAdRewardedCallback)
@@ -82,7 +82,7 @@ public class ADManager : MonoSingleton<ADManager>
             // Only the latest callback is kept; it runs at most once, when the Android side calls
             // onWordRewardedVideoAdRewarded.
             mVideoAdRewardedCallback = pVideoAdRewardedCallback;
-            tAndroidJavaObject.Call("showRewardVideo");
+            mCurrentActivity.Call("showRewardVideo");
             ignoreAdOnce = true;
         } else
         {
@@ -94,7 +94,7 @@ public class ADManager : MonoSingleton<ADManager>
     {
         if (mInitialized)
         {
-            return tAndroidJavaObject.Call<bool>("isRewardedVideoReady");
+            return mCurrentActivity.Call<bool>("isRewardedVideoReady");
         }
         else
         {

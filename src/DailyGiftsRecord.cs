@@ -47,8 +47,8 @@ public class DailyGiftsRecord : Singleton<DailyGiftsRecord>
 
         // The last saved index is used as the cycle position. For example, a last index of 20 with
         // 8 days elapsed reaches 28, so the saved claims are dropped.
-        int loopCount = CommonMethod.TryParseInt(infos[infos.Length - 1]);
-        if (loopCount + (today - recordedDay).Days >= UIDailyGifts.MAX_DAY_INDEX)
+        int lastCollectedIndex = CommonMethod.TryParseInt(infos[infos.Length - 1]);
+        if (lastCollectedIndex + (today - recordedDay).Days >= UIDailyGifts.MAX_DAY_INDEX)
         {
             return;
         }

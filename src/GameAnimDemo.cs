@@ -73,7 +73,7 @@ public class GameAnimDemo : MonoBehaviour
                 }
             }
             // Builds cells in their final slots, ready for the shuffle.
-            InitMapO(levelData.GetMapCell());
+            InitMapInPlace(levelData.GetMapCell());
         }
         if (GUILayout.Button("Shuffle"))
         {
@@ -150,7 +150,7 @@ public class GameAnimDemo : MonoBehaviour
     /// <summary>
     /// Same layout as InitMap, but cells are placed at their final positions.
     /// </summary>
-    private void InitMapO(IList<MapColumn> InMapData)
+    private void InitMapInPlace(IList<MapColumn> InMapData)
     {
         int columnCount = InMapData.Count;
         int rowCount = 0;

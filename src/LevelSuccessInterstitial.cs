@@ -57,9 +57,9 @@ public class LevelSuccessInterstitial : Singleton<LevelSuccessInterstitial>
         if (pLevel <= mLastShowInterstitialLevel)
             return;
 
-        var level = GetLevelInterval(pLevel);
+        var levelInterval = GetLevelInterval(pLevel);
         // With the last ad at 20 and an interval of 5, the next ad shows at 25 or later.
-        if (pLevel - mLastShowInterstitialLevel >= level)
+        if (pLevel - mLastShowInterstitialLevel >= levelInterval)
         {
             MonoSingleton<ADManager>.Instance.ShowInterstitial();
             mLastShowInterstitialLevel = pLevel;

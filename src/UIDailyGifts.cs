@@ -70,9 +70,9 @@ public class UIDailyGifts : UiBase
         // reused on later builds.
         while (mDailyGiftItems.Count < mData.dailyGiftItemsData.Count - 1)
         {
-            GameObject gameObject = Instantiate(itemAsset.gameObject, itemsParent);
-            gameObject.SetActive(true);
-            mDailyGiftItems.Add(gameObject.GetComponent<UIDailyGiftsItem>());
+            GameObject itemObject = Instantiate(itemAsset.gameObject, itemsParent);
+            itemObject.SetActive(true);
+            mDailyGiftItems.Add(itemObject.GetComponent<UIDailyGiftsItem>());
         }
 
         for (int i = 0; i < mData.dailyGiftItemsData.Count - 1; i++)

@@ -26,10 +26,10 @@ public class UIDailyGiftsData
         }
 
         List<UIDailyGiftsItemData> result = new List<UIDailyGiftsItemData>(configDatas.Length);
-        DailyGiftCollectState[] itemDatasState = GetCollectStates(configDatas.Length);
+        DailyGiftCollectState[] collectStates = GetCollectStates(configDatas.Length);
         for (int i = 0; i < configDatas.Length; i++)
         {
-            result.Add(new UIDailyGiftsItemData(configDatas[i], itemDatasState[i]));
+            result.Add(new UIDailyGiftsItemData(configDatas[i], collectStates[i]));
         }
 
         return result;

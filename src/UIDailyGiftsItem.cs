@@ -3,6 +3,7 @@ using ThirdParty.Debug;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.U2D;
+using WordTown;
 using WordTown.Data;
 using WordTown.UIController;
 using Framework.Tools;
@@ -70,20 +71,20 @@ public class UIDailyGiftsItem : MonoBehaviour
     {
         // All three buttons are hidden first so exactly one is shown for a known state and none
         // for an unknown one.
-        collectButton.gameObject.SetActive(false);
-        cannotCollectButton.gameObject.SetActive(false);
-        collectedButton.gameObject.SetActive(false);
+        collectButton.SetActive(false);
+        cannotCollectButton.SetActive(false);
+        collectedButton.SetActive(false);
 
         switch (mItemData.collectState)
         {
             case DailyGiftCollectState.CannotCollect:
-                cannotCollectButton.gameObject.SetActive(true);
+                cannotCollectButton.SetActive(true);
                 break;
             case DailyGiftCollectState.CanCollect:
-                collectButton.gameObject.SetActive(true);
+                collectButton.SetActive(true);
                 break;
             case DailyGiftCollectState.Collected:
-                collectedButton.gameObject.SetActive(true);
+                collectedButton.SetActive(true);
                 break;
             default:
                 Log.Error("SetCollectState: State wrong!");
@@ -110,7 +111,7 @@ public class UIDailyGiftsItem : MonoBehaviour
             PropLocalData giftData = mItemData.giftsData[i];
             // Stars with id 10010 are totalled and shown through the GameReward screen instead of
             // AddProp; every other gift is added directly.
-            if(giftData.Id == 10010)
+            if(giftData.Id == ConfigData.GOLD_ID)
             {
                 starCount+= giftData.Count;
                 continue;
@@ -121,7 +122,7 @@ public class UIDailyGiftsItem : MonoBehaviour
         if(starCount > 0)
         {
             var ui = MonoSingleton<UiController>.Instance.OpenUI("GameReward") as UiGameReward;
-            ui.Init(10010,starCount);
+            ui.Init(ConfigData.GOLD_ID,starCount);
         }
 
         // The calendar closes after any claim, whether or not stars were given.

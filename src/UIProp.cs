@@ -20,9 +20,9 @@ public class UIProp : MonoBehaviour
     private PropLocalData mPropLocalData;
     private PropConfig mPropConfig;
 
-    public void Show(PropLocalData InPPropLocalData)
+    public void Show(PropLocalData pPropLocalData)
     {
-        mPropLocalData = InPPropLocalData;
+        mPropLocalData = pPropLocalData;
         // A null prop or missing config logs an error and leaves the object's active state
         // unchanged.
         if(mPropLocalData == null)

@@ -5,6 +5,7 @@ using Framework.Tools;
 using ThirdParty.FbAPI;
 using UnityEngine;
 using UnityEngine.UI;
+using WordTown;
 using WordTown.Manager;
 using WordTown.UI;
 using WordTown.UIController;
@@ -45,9 +46,9 @@ public class UISet : UiBase
             {
                 // The 128x128 size matches the requested picture and the sprite rect. LoadImage
                 // resizes the texture to the file's real size.
-                var t = new Texture2D(128, 128);
-                t.LoadImage(File.ReadAllBytes(path));
-                fbImg.sprite = Sprite.Create(t, new Rect(0, 0, 128, 128), Vector2.zero);
+                var texture = new Texture2D(128, 128);
+                texture.LoadImage(File.ReadAllBytes(path));
+                fbImg.sprite = Sprite.Create(texture, new Rect(0, 0, 128, 128), Vector2.zero);
                 // Disabling the button once a picture is shown stops repeated login attempts.
                 fbBtn.enabled = false;
             }
@@ -76,7 +77,7 @@ public class UISet : UiBase
                 // only once.
                 if(DataManager.Instance.GetBool("IsFbReward", true))
                 {
-                    ((UiGameReward)MonoSingleton<UiController>.Instance.OpenUI("GameReward")).Init(10010, 300);
+                    ((UiGameReward)MonoSingleton<UiController>.Instance.OpenUI("GameReward")).Init(ConfigData.GOLD_ID, 300);
                     DataManager.Instance.SetBool("IsFbReward", false);
                 }
                 FbManager.Instance.GetFbPicture(128, 128, (InTexture) =>
@@ -161,8 +162,8 @@ public class UISet : UiBase
         // The subject line carries the app version so support can tell which build a mail came
         // from.
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "Word Popy_Andorid_" + Application.version);
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
         currentActivity.Call("startActivity", intentObject);
 	}
 

@@ -87,21 +87,21 @@ public class UIShop : UiBase
     private bool CanShowShopAd()
     {
         // Splits the saved value back into day and count, e.g. 1703 gives day 17 and count 3.
-        int tmpInt = DataManager.Instance.GetInt(SHOP_WATCH_AD_TIMES_KEY, 0);
-        int day = tmpInt / 100;
-        int time = tmpInt % 100;
-        int nowDay = System.DateTime.Today.Day;
+        int savedValue = DataManager.Instance.GetInt(SHOP_WATCH_AD_TIMES_KEY, 0);
+        int day = savedValue / 100;
+        int watchedTimes = savedValue % 100;
+        int nowDay = DateTime.Today.Day;
         // On a new day the count goes back to zero and is saved at once, so the next increment
         // starts from day * 100.
         if (nowDay != day)
         {
             day = nowDay;
-            time = 0;
-            DataManager.Instance.SetInt(SHOP_WATCH_AD_TIMES_KEY, day * 100 + time);
+            watchedTimes = 0;
+            DataManager.Instance.SetInt(SHOP_WATCH_AD_TIMES_KEY, day * 100 + watchedTimes);
         }
 
         // 检查看广告的次数。
-        return time < SHOP_WATCH_AD_MAX_TIMES_DAY;
+        return watchedTimes < SHOP_WATCH_AD_MAX_TIMES_DAY;
     }
 
     /// <summary>

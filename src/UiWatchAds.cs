@@ -1,6 +1,7 @@
 using Framework.Tools;
 using ThirdParty.Debug;
 using ThirdParty.FbAPI;
+using WordTown;
 using WordTown.Manager;
 using WordTown.UI;
 using WordTown.UIController;
@@ -47,7 +48,7 @@ public class UIWatchAds : UiBase
          
         UIShop.AddWatchAdRecordedTimes();
         var ui = MonoSingleton<UiController>.Instance.OpenUI("GameReward") as UiGameReward;
-        ui.Init(10010, SHOP_WATCH_AD_REWARD_COUNT);
+        ui.Init(ConfigData.GOLD_ID, SHOP_WATCH_AD_REWARD_COUNT);
     }
 
     public void Close()
